@@ -42,8 +42,8 @@ namespace VelroRix
             // serviceInstaller
             // 
             this.serviceInstaller.Description = "I am just an Agent!";
-            this.serviceInstaller.DisplayName = "Minolin Talbetec Devices Commander Service Agent";
-            this.serviceInstaller.ServiceName = "Minolin Talbetec Devices Commander Service Agent";
+            this.serviceInstaller.DisplayName = "CalviTro Devices Commander Service Agent";
+            this.serviceInstaller.ServiceName = "CalviTro Devices Commander Service Agent";
             this.serviceInstaller.StartType = ServiceStartMode.Automatic;
             // 
             // ProjectInstaller
@@ -62,7 +62,7 @@ namespace VelroRix
         {
             // The name must match serviceInstaller.ServiceName, or the controller will target a
             // different service.
-            ServiceController sc = new ServiceController("Minolin Talbetec Devices Commander Service Agent");
+            ServiceController sc = new ServiceController("CalviTro Devices Commander Service Agent");
             Application.DoEvents();
 
             try
@@ -79,14 +79,14 @@ namespace VelroRix
             catch (InvalidOperationException)
             {
                 Application.DoEvents();
-                MessageBox.Show("Error, 'Minolin Talbetec Devices Commander Service Agent' can not start automatically. Please start the Service manually.", "Starting Minolin Talbetec Devices Commander Service Agent", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Error, 'CalviTro Devices Commander Service Agent' can not start automatically. Please start the Service manually.", "Starting CalviTro Devices Commander Service Agent", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Application.DoEvents();
             }
         }
 
         protected override void OnBeforeUninstall(IDictionary savedState)
         {
-            ServiceController sc = new ServiceController("Minolin Talbetec Devices Commander Service Agent");
+            ServiceController sc = new ServiceController("CalviTro Devices Commander Service Agent");
             Application.DoEvents();
 
             // Stop is only attempted from Paused or Running. Services that are stopped or in a
@@ -105,7 +105,7 @@ namespace VelroRix
                 catch (InvalidOperationException)
                 {
                     Application.DoEvents();
-                    MessageBox.Show("Error, 'Minolin Talbetec Devices Commander Service Agent' can not stop automatically. Please stop the Service manually.", "Stopping Minolin Talbetec Devices Commander Service Agent", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Error, 'CalviTro Devices Commander Service Agent' can not stop automatically. Please stop the Service manually.", "Stopping CalviTro Devices Commander Service Agent", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     Application.DoEvents();
                 }
             }

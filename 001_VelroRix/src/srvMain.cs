@@ -13,7 +13,7 @@ namespace VelroRix
             InitializeComponent();
             // The agent is created once per process, so every Start and Stop pair reuses this same
             // instance.
-            cAgent = new AgentService.CAgent("Minolin Talbetec Devices Commander Service", "Minolin Talbetec Devices Commander Service Agent");
+            cAgent = new AgentService.CAgent("CalviTro Devices Commander Service", "CalviTro Devices Commander Service Agent");
         }
 
         protected override void OnStart(string[] args)
