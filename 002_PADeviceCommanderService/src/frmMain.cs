@@ -189,10 +189,10 @@ namespace PADeviceCommanderService
                     byte Byte0 = byte.Parse(sArray[2].Trim().Substring(0, 2));
                     byte Byte1 = byte.Parse(sArray[2].Trim().Substring(2, 2));
                     byte Byte2 = byte.Parse(sArray[2].Trim().Substring(4, 2));
-                    // The two-digit year is taken as 13YY in the Persian calendar and converted to
+                    // The two-digit year is taken as 14YY in the Persian calendar and converted to
                     // Gregorian. For example, 021110 becomes 1402-11-10, which is 2024-01-30, so
                     // Byte0..2 become 24, 1, 30.
-                    DateTime date = CDateTimeUtility.ConvertPersianToGregorianDateTime(1300 + Byte0, Byte1, Byte2, 0, 0, 0, 0);
+                    DateTime date = CDateTimeUtility.ConvertPersianToGregorianDateTime(1400 + Byte0, Byte1, Byte2, 0, 0, 0, 0);
                     Byte0 = (byte)(date.Year % 100);
                     Byte1 = (byte)(date.Month);
                     Byte2 = (byte)(date.Day);
@@ -243,7 +243,7 @@ namespace PADeviceCommanderService
                         byte Byte0 = byte.Parse(sArray[2].Trim().Substring(0, 2));
                         byte Byte1 = byte.Parse(sArray[2].Trim().Substring(2, 2));
                         byte Byte2 = byte.Parse(sArray[2].Trim().Substring(4, 2));
-                        DateTime date = CDateTimeUtility.ConvertPersianToGregorianDateTime(1300 + Byte0, Byte1, Byte2, 0, 0, 0, 0);
+                        DateTime date = CDateTimeUtility.ConvertPersianToGregorianDateTime(1400 + Byte0, Byte1, Byte2, 0, 0, 0, 0);
                         Byte0 = (byte)(date.Year % 100);
                         Byte1 = (byte)(date.Month);
                         Byte2 = (byte)(date.Day);

@@ -654,7 +654,7 @@ namespace BradaLin
         private bool CalculateConnectionString()
         {
             bool bReturn = false;
-            string sConnectionStringFileFullName = System.Windows.Forms.Application.StartupPath + @"\PalizAfzarDataCenter.CS.dat";
+            string sConnectionStringFileFullName = System.Windows.Forms.Application.StartupPath + @"\CalviTroDataCenter.CS.dat";
             
             try
             {
@@ -683,7 +683,7 @@ namespace BradaLin
 
         private void btnConnectionStringProperty_Click(System.Object sender, System.EventArgs e)
         {
-            string sConnectionStringFileFullName = System.Windows.Forms.Application.StartupPath + @"\PalizAfzarDataCenter.CS.dat";
+            string sConnectionStringFileFullName = System.Windows.Forms.Application.StartupPath + @"\CalviTroDataCenter.CS.dat";
             
             try
             {
