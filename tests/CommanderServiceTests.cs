@@ -56,7 +56,7 @@ namespace Tests
         /// </summary>
         private static srvMain StartService(CMonitoringConnectionProperties _CMonitoringConnectionProperties)
         {
-            Assert.True(new CConnectionProperty().WriteMonitoringConnectionPropertyFile(Application.StartupPath, _CMonitoringConnectionProperties));
+            Assert.True(new CMonitoringConnectionProperty().WriteMonitoringConnectionPropertyFile(Application.StartupPath, _CMonitoringConnectionProperties));
             srvMain _srvMain = new srvMain();
             Call(_srvMain, "OnStart", new object[] { new string[0] });
             string[] sDeviceList = (string[])Field(Field(_srvMain, "_frmMain"), "sDeviceList");

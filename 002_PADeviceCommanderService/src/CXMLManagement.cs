@@ -27,14 +27,31 @@ namespace PADeviceCommanderService
         /// </summary>
         public bool WriteMonitoringConnectionPropertyFile(ref object dtData)
         {
+            return WritePropertyFile(sFullName, _CMonitoringConnectionProperties, ref dtData);
+        }
+
+        /// <summary>
+        /// Fields the file does not hold keep their values; dtData is given the table read.
+        /// </summary>
+        public bool ReadMonitoringConnectionPropertyFile(ref object dtData)
+        {
+            return ReadPropertyFile(sFullName, _CMonitoringConnectionProperties, ref dtData);
+        }
+
+        /// <summary>
+        /// Writes the public fields of oProperties as a table with one row, a column for each.
+        /// 003 keeps its own settings the same way.
+        /// </summary>
+        public static bool WritePropertyFile(string sFullName, object oProperties, ref object dtData)
+        {
             try
             {
-                DataTable dtProperties = new DataTable("MonitoringConnectionProperties");
+                DataTable dtProperties = new DataTable(oProperties.GetType().Name);
                 DataRow drProperties = dtProperties.NewRow();
-                foreach (FieldInfo fiField in typeof(CMonitoringConnectionProperties).GetFields())
+                foreach (FieldInfo fiField in oProperties.GetType().GetFields())
                 {
                     dtProperties.Columns.Add(fiField.Name, fiField.FieldType);
-                    drProperties[fiField.Name] = fiField.GetValue(_CMonitoringConnectionProperties);
+                    drProperties[fiField.Name] = fiField.GetValue(oProperties);
                 }
                 dtProperties.Rows.Add(drProperties);
                 dtProperties.WriteXml(sFullName, XmlWriteMode.WriteSchema);
@@ -47,20 +64,17 @@ namespace PADeviceCommanderService
             }
         }
 
-        /// <summary>
-        /// Fields the file does not hold keep their values; dtData is given the table read.
-        /// </summary>
-        public bool ReadMonitoringConnectionPropertyFile(ref object dtData)
+        public static bool ReadPropertyFile(string sFullName, object oProperties, ref object dtData)
         {
             try
             {
                 DataTable dtProperties = new DataTable();
                 dtProperties.ReadXml(sFullName);
                 DataRow drProperties = dtProperties.Rows[0];
-                foreach (FieldInfo fiField in typeof(CMonitoringConnectionProperties).GetFields())
+                foreach (FieldInfo fiField in oProperties.GetType().GetFields())
                 {
                     if (dtProperties.Columns.Contains(fiField.Name) && drProperties[fiField.Name] != DBNull.Value)
-                        fiField.SetValue(_CMonitoringConnectionProperties, drProperties[fiField.Name]);
+                        fiField.SetValue(oProperties, drProperties[fiField.Name]);
                 }
                 dtData = dtProperties;
                 return true;

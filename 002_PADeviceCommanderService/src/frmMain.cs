@@ -545,7 +545,7 @@ namespace PADeviceCommanderService
         /// </summary>
         private void RefreshMonitoringConnectionProperties()
         {
-            CConnectionProperty _CConnectionProperty = new CConnectionProperty();
+            CMonitoringConnectionProperty _CConnectionProperty = new CMonitoringConnectionProperty();
             if (_CConnectionProperty.CheckMonitoringConnectionPropertyFileExist(Application.StartupPath))
             {
                 _CConnectionProperty.ReadMonitoringConnectionPropertyFile(Application.StartupPath, _CMonitoringConnectionProperties);

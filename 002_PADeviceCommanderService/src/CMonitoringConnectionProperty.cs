@@ -1,8 +1,8 @@
 namespace PADeviceCommanderService
 {
-    public class CConnectionProperty
+    public class CMonitoringConnectionProperty
     {
-        public CConnectionProperty()
+        public CMonitoringConnectionProperty()
         {
         }
 
