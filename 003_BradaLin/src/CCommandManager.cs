@@ -316,9 +316,8 @@ namespace BradaLin
             switch (sParameters.Length)
             {
                 case 1:
-                    sDateTime = "";
-                    if (Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName == "fa")
-                        sDateTime = General.CDateTimeUtility.ConvertGregorianToPersianDateTime(DateTime.Now, true);
+                    // The device always takes a Persian date, whatever the culture.
+                    sDateTime = General.CDateTimeUtility.ConvertGregorianToPersianDateTime(DateTime.Now, true);
 
                     // Expects at least four '/'-separated fields in the order year, month, day,
                     // weekday.

@@ -14,7 +14,7 @@ namespace BradaLin
         public frmAbout()
         {
             InitializeComponent();
-            lblProduct.Text = "CalviTro Devices Commander\r\nBradaLin " + Application.ProductVersion;
+            lblProduct.Text = "CalviTro Devices Commander\r\nBradaLin " + typeof(frmAbout).Assembly.GetName().Version;
         }
 
         private void InitializeComponent()

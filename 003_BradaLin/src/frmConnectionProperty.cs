@@ -21,10 +21,22 @@ namespace BradaLin
             InitializeComponent();
         }
 
+        /// <summary>
+        /// The masked box takes each part of the address in three digits: "127.0.0.1" is shown as
+        /// "127.000.000.001".
+        /// </summary>
         public string ServerIP
         {
             get { return mtxServerIP.Text; }
-            set { mtxServerIP.Text = value; }
+            set
+            {
+                string[] sParts = value.Split('.');
+                for (int i = 0; i < sParts.Length; i++)
+                {
+                    sParts[i] = sParts[i].Trim().PadLeft(3, '0');
+                }
+                mtxServerIP.Text = string.Join(".", sParts);
+            }
         }
 
         public ushort ServerPort
