@@ -179,7 +179,7 @@ namespace Tests
                     CFormDriver.Control<ToolStripButton>(_frmMain, "tlbDeviceListSelectAll").PerformClick();
                     Assert.Equal(2, lstDeviceList.CheckedItems.Count);
                     CFormDriver.Control<ToolStripButton>(_frmMain, "tlbDeviceListDeselectAll").PerformClick();
-                    Assert.Equal(0, lstDeviceList.CheckedItems.Count);
+                    Assert.Empty(lstDeviceList.CheckedItems);
 
                     CFormDriver.Control<ToolStripButton>(_frmMain, "tlbDeviceListGet").PerformClick();
                     _CFormDriver.WaitUntil(() => stsMessage.Text == "The device list is received.", "No device list: " + stsMessage.Text);

@@ -57,6 +57,14 @@ namespace Tests
         private static srvMain StartService(CMonitoringConnectionProperties _CMonitoringConnectionProperties)
         {
             Assert.True(new CMonitoringConnectionProperty().WriteMonitoringConnectionPropertyFile(Application.StartupPath, _CMonitoringConnectionProperties));
+            return StartServiceFromFile();
+        }
+
+        /// <summary>
+        /// Starts the service on the settings file as it stands.
+        /// </summary>
+        internal static srvMain StartServiceFromFile()
+        {
             srvMain _srvMain = new srvMain();
             Call(_srvMain, "OnStart", new object[] { new string[0] });
             string[] sDeviceList = (string[])Field(Field(_srvMain, "_frmMain"), "sDeviceList");
@@ -64,7 +72,7 @@ namespace Tests
             return _srvMain;
         }
 
-        private static void StopService(srvMain _srvMain)
+        internal static void StopService(srvMain _srvMain)
         {
             Call(_srvMain, "OnStop");
             File.Delete(Path.Combine(Application.StartupPath, CXMLManagement.sFileName));
