@@ -42,7 +42,8 @@ namespace Tests
         private static void RunCommand(Form _frmMain, string sCommand)
         {
             TextBox txtCommand = CFormDriver.Control<TextBox>(_frmMain, "txtCommand");
-            txtCommand.Text += "\r\n" + sCommand;
+            // Mono's text box ends a typed line with "\n" alone.
+            txtCommand.Text += "\n" + sCommand;
             CFormDriver.Control<Button>(_frmMain, "btnRun").PerformClick();
         }
 
@@ -329,6 +330,16 @@ namespace Tests
                     CloseProgram(_frmMain);
                 }
             }
+        }
+
+        /// <summary>
+        /// A message goes to the device in its DOS character set: ASCII as it is, other letters in
+        /// code page 864, the direction marks dropped.
+        /// </summary>
+        [Fact]
+        public void MessageTextIsConvertedToTheDevicesCharacterSet()
+        {
+            Assert.Equal("Ab 1\u00D3\u00E4", new CMessageConvert().ConvertWinMessageToDosMessage("\u200FAb 1\u200E\u0633\u0644"));
         }
     }
 }

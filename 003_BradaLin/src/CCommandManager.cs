@@ -43,9 +43,10 @@ namespace BradaLin
             ResourceManager rm = new ResourceManager("BradaLin.Properties.BradaLin", Assembly.GetExecutingAssembly());
             rm.IgnoreCase = false;
 
-            // Splitting on '\r' with empty entries removed means that blank trailing lines are
-            // skipped and the last non-empty line is used.
-            string[] sCommands = txtCommand.Text.Trim().Split(new char[] { '\r' }, StringSplitOptions.RemoveEmptyEntries);
+            // Splitting on '\r' and '\n' (Mono's text box ends a typed line with '\n' alone) with
+            // empty entries removed means that blank trailing lines are skipped and the last
+            // non-empty line is used.
+            string[] sCommands = txtCommand.Text.Trim().Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
             if (sCommands.Length < 1)
             {
