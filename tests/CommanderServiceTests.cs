@@ -235,6 +235,7 @@ namespace Tests
                 _CMonitoringConnectionProperties.bResetAfterSuccessfulDump = true;
                 _CMonitoringConnectionProperties.sAutomaticDumpTimes = DateTime.Now.AddSeconds(40).ToString("HH:mm") + "," + DateTime.Now.AddSeconds(55).ToString("HH:mm");
                 srvMain _srvMain = StartService(_CMonitoringConnectionProperties);
+                Thread thrAutomaticDump = (Thread)Field(Field(_srvMain, "_frmMain"), "AutomaticDumpThread");
                 try
                 {
                     _CDeviceServer.WaitFor("Device 1024 command 0F done", 1, 70000);
@@ -251,6 +252,7 @@ namespace Tests
                     StopService(_srvMain);
                     File.Delete(sTextFileName);
                 }
+                WaitUntil(() => !thrAutomaticDump.IsAlive, "The dump thread did not end.", 5000);
             }
         }
 

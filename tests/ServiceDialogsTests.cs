@@ -44,12 +44,12 @@ namespace Tests
         public void ApplyWritesTheSettingsThatTheServiceStartsWith()
         {
             string sTextFileName = Path.Combine(Path.GetTempPath(), "records-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.Delete(SettingsFile);
             using (CFormDriver _CFormDriver = new CFormDriver())
             using (CDeviceServer _CDeviceServer = new CDeviceServer("1024=Gate1", "1025=Gate2"))
             using (frmMonitoringServiceManager _frmMonitoringServiceManager = new frmMonitoringServiceManager())
             {
                 _frmMonitoringServiceManager.Show();
-                CFormDriver.Control<MaskedTextBox>(_frmMonitoringServiceManager, "mtxServerIP").Text = "127.000.000.001";
                 CFormDriver.Control<MaskedTextBox>(_frmMonitoringServiceManager, "mtxServerPortNumber").Text = _CDeviceServer.usPort.ToString();
                 CFormDriver.Control<RadioButton>(_frmMonitoringServiceManager, "optUseTextFile").Checked = true;
                 _CFormDriver.OnDialog = frmDialog => CFormDriver.AnswerFileDialog(frmDialog, sTextFileName);

@@ -6,7 +6,7 @@ namespace PADeviceCommanderService
     /// </summary>
     public class CMonitoringConnectionProperties
     {
-        public string sServerIP = "127.0.0.1";
+        public string sServerIP = "127.000.000.001";
         public ushort usServerPort = 10000;
         public ushort usMonitoringPort = 8094;
         public bool bUseTCPPort = true;

@@ -319,8 +319,8 @@ namespace PADeviceCommanderService
         }
 
         /// <summary>
-        /// Only the received-data and monitoring threads are aborted here; the automatic dump
-        /// thread is not stopped in this handler.
+        /// The received-data and monitoring threads are aborted here, and the automatic dump
+        /// thread too when it was started.
         /// </summary>
         private void frmMain_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -330,6 +330,11 @@ namespace PADeviceCommanderService
             Application.DoEvents();
             MonitoringDataThread.Abort();
             Application.DoEvents();
+            if (AutomaticDumpThread != null)
+            {
+                AutomaticDumpThread.Abort();
+                Application.DoEvents();
+            }
         }
 
         private void paDeviceClient_PacketReceivedEvent(CCalviTroPacket cCalviTroPacket)

@@ -996,7 +996,6 @@ namespace BradaLin
 		private void _CCalviTroSupport_DisplayResponseMessageEvent(CDisplayResponseMessage _CDisplayResponseMessage)
 		{
 			this.qDisplayResponse.Data = _CDisplayResponseMessage;
-            Application.DoEvents();
 		}
 
 		private void paDeviceClient_PacketReceivedEvent(PADeviceClient.CCalviTroPacket cCalviTroPacket)
@@ -1008,7 +1007,6 @@ namespace BradaLin
 					for (int i = 0; i < this.aDeviceProperty.Count; i++)
 					{
 						SDeviceProperty _SDeviceProperty = (SDeviceProperty)this.aDeviceProperty[i];
-                        Application.DoEvents();
 						if (_SDeviceProperty.usDeviceID == cCalviTroPacket.usTransmitterID)
 						{
 							this._CCalviTroSupport.CalviTroPacketReceived(cCalviTroPacket);
@@ -1264,7 +1262,6 @@ namespace BradaLin
 		private void paDeviceClient_ClientStateChangedEvent(CommunicationCurrentState enNewState)
 		{
 			this.DisplayConnectionStatus(enNewState);
-            Application.DoEvents();
 
 		}
 
@@ -1281,7 +1278,6 @@ namespace BradaLin
 				{
 					DisplayConnectionStatusCallback d = new DisplayConnectionStatusCallback(DisplayConnectionStatus);
 					this.BeginInvoke(d, new object[] { enNewState });
-                    Application.DoEvents();
 				}
 				else
 				{
@@ -1627,12 +1623,10 @@ namespace BradaLin
 					{
                         while (this.bgwUpdateStatusBar.IsBusy)
 						{
-                            Application.DoEvents();
                         }
 
                         this.bgwUpdateStatusBar.RunWorkerAsync(_CDisplayStatusbarMessage);
 					}
-                    Application.DoEvents();
                 }
 			}
 		}
@@ -1689,7 +1683,6 @@ namespace BradaLin
 				{
 					DisplayStatusBarMessageCallback d = new DisplayStatusBarMessageCallback(DisplayStatusBarMessage);
 					this.BeginInvoke(d, new object[] { _CDisplayStatusbarMessage });
-                    Application.DoEvents();
 				}
 				else
 				{
@@ -2021,13 +2014,11 @@ namespace BradaLin
 					{
                         while (this.bgwDisplayResponse.IsBusy)
 						{
-                            Application.DoEvents();
                         }
 
                         this.bgwDisplayResponse.RunWorkerAsync(_CDisplayResponseMessage);
 					}
 					
-                    Application.DoEvents();
                 }
 			}
 		}
@@ -2082,7 +2073,6 @@ namespace BradaLin
 				{
 					DisplayResponseMessageCallback d = new DisplayResponseMessageCallback(DisplayResponseMessage);
 					this.BeginInvoke(d, new object[] { _CDisplayResponseMessage });
-                    Application.DoEvents();
 				}
 				else
 				{
