@@ -112,8 +112,9 @@ namespace Tests
 
                     RunCommand(_frmMain, "opendoor");
                     RunCommand(_frmMain, "add x");
-                    _CFormDriver.WaitUntil(() => _CFormDriver.lMessages.Count == 2, "No message was shown.");
-                    Assert.Equal(new[] { "Invalid command.", "Invalid parameters." }, _CFormDriver.lMessages);
+                    RunCommand(_frmMain, "pass 000001234");
+                    _CFormDriver.WaitUntil(() => _CFormDriver.lMessages.Count == 3, "No message was shown.");
+                    Assert.Equal(new[] { "Invalid command.", "Invalid parameters.", "Invalid parameters." }, _CFormDriver.lMessages);
                 }
                 finally
                 {
@@ -196,7 +197,8 @@ namespace Tests
         /// <summary>
         /// A dump writes each device's records to its own file, Data_NAME.txt beside the program
         /// by default; /tofile asks for the name, /append puts every device in one file; a date
-        /// range (dd/mm/yy) holds only the records it covers.
+        /// range (yy/mm/dd) holds only the records it covers; a file that can not be written is
+        /// told.
         /// </summary>
         [Fact]
         public void DumpWritesTheRecordsToFiles()
@@ -232,15 +234,20 @@ namespace Tests
                     _CFormDriver.WaitUntil(() => File.Exists(Path.Combine(sDirectory, "gates.txt")) && File.ReadAllText(Path.Combine(sDirectory, "gates.txt")).Contains("Gate2"), "The file was not written.");
                     Assert.Matches(sRecord1 + sRecord2 + "$", File.ReadAllText(Path.Combine(sDirectory, "gates.txt")));
 
-                    string sMonth = pcCalendar.GetMonth(DateTime.Now).ToString("00") + "/" + (pcCalendar.GetYear(DateTime.Now) % 100).ToString("00");
+                    string sToday = (pcCalendar.GetYear(DateTime.Now) % 100).ToString("00") + "/" + pcCalendar.GetMonth(DateTime.Now).ToString("00") + "/" + pcCalendar.GetDayOfMonth(DateTime.Now).ToString("00");
                     _CFormDriver.OnDialog = frmDialog => CFormDriver.AnswerFileDialog(frmDialog, Path.Combine(sDirectory, "range"));
-                    RunCommand(_frmMain, "dump 01/" + sMonth + " 31/" + sMonth + " /tofile");
+                    RunCommand(_frmMain, "dump " + sToday + " " + sToday + " /tofile");
                     _CFormDriver.WaitUntil(() => Count("[[[ Gate2 ]]] Records: 1, Missing: 0 - Empty: False, Date range: True") == 1, "The dump did not end:\n" + rtxResponse.Text);
                     _CFormDriver.WaitUntil(() => File.Exists(Path.Combine(sDirectory, "range_Gate2.txt")), "The file was not written.");
                     Assert.Matches("^" + sRecord2 + "$", File.ReadAllText(Path.Combine(sDirectory, "range_Gate2.txt")));
 
-                    RunCommand(_frmMain, "dump 01/01/70 02/01/70");
+                    RunCommand(_frmMain, "dump 70/01/01 70/01/02");
                     _CFormDriver.WaitUntil(() => Count("Records: 0, Missing: 0 - Empty: True, Date range: True") == 2, "The dump did not end:\n" + rtxResponse.Text);
+
+                    Directory.CreateDirectory(Path.Combine(sDirectory, "taken_Gate1.txt"));
+                    _CFormDriver.OnDialog = frmDialog => CFormDriver.AnswerFileDialog(frmDialog, Path.Combine(sDirectory, "taken"));
+                    RunCommand(_frmMain, "dump /tofile");
+                    _CFormDriver.WaitUntil(() => rtxResponse.Text.Split('\n').Any(s => s.StartsWith("[[[ Gate1 ]]] ") && s.Contains("taken_Gate1.txt")), "The failed file was not told:\n" + rtxResponse.Text);
                 }
                 finally
                 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -106,30 +107,40 @@ namespace Tests
                     // The port listens a second at a time, then listens anew: a client that comes
                     // as it closes is refused or reset, and tries again.
                     TcpClient _TcpClient = null;
-                    string sFirstReply = null;
-                    WaitUntil(() =>
+                    Func<string> ConnectAndGetNextRecord = () =>
                     {
-                        try
+                        string sFirstReply = null;
+                        WaitUntil(() =>
                         {
-                            _TcpClient = new TcpClient();
-                            _TcpClient.Connect(IPAddress.Loopback, _CMonitoringConnectionProperties.usMonitoringPort);
-                            sFirstReply = SendTcpCommand(_TcpClient.GetStream(), "GetNextRecord\r\n");
-                            return true;
-                        }
-                        catch (Exception ex) when (ex is SocketException || ex is IOException)
-                        {
-                            _TcpClient.Close();
-                            return false;
-                        }
-                    }, "The TCP port did not take a client.");
+                            try
+                            {
+                                _TcpClient = new TcpClient();
+                                _TcpClient.Connect(IPAddress.Loopback, _CMonitoringConnectionProperties.usMonitoringPort);
+                                sFirstReply = SendTcpCommand(_TcpClient.GetStream(), "GetNextRecord\r\n");
+                                return true;
+                            }
+                            catch (Exception ex) when (ex is SocketException || ex is IOException)
+                            {
+                                _TcpClient.Close();
+                                return false;
+                            }
+                        }, "The TCP port did not take a client.");
+                        return sFirstReply;
+                    };
+                    string sFirstRecord = ConnectAndGetNextRecord();
                     using (_TcpClient)
                     {
                         NetworkStream _NetworkStream = _TcpClient.GetStream();
-                        Assert.Matches("^1234,\"\\d{4}\",\"\\d{6}\",\"e2\",\"Gate1\"\r\n$", sFirstReply);
+                        Assert.Matches("^1234,\"\\d{4}\",\"\\d{6}\",\"e2\",\"Gate1\"\r\n$", sFirstRecord);
                         Assert.Matches("^98765,\"\\d{4}\",\"\\d{6}\",\"eb\",\"Gate2\"\r\n$", SendTcpCommand(_NetworkStream, "GetNextRecord\r\n"));
                         Assert.Equal("QueueIsEmpty\r\n", SendTcpCommand(_NetworkStream, "GetNextRecord\r\n"));
                         Assert.Equal("UnrecognizeCommand\r\n", SendTcpCommand(_NetworkStream, "GetLastRecord\r\n"));
+                        // Closed with a reset: the port still takes the next client.
+                        _TcpClient.Client.LingerState = new LingerOption(true, 0);
+                        _TcpClient.Client.Close();
                     }
+                    Assert.Equal("QueueIsEmpty\r\n", ConnectAndGetNextRecord());
+                    _TcpClient.Close();
                 }
                 finally
                 {
@@ -204,6 +215,14 @@ namespace Tests
                             return lRows.Count > 0;
                         }, "No row was written.");
                         Assert.Equal(new List<string> { "Gate1 " + Today("yyyy-MM-dd") + " 226" }, lRows);
+
+                        // A reply that is no record, such as one that comes during a dump, is
+                        // dropped and does not end the received-data thread.
+                        ReceiveDataResponseClass _ReceiveDataResponseClass = new ReceiveDataResponseClass();
+                        _ReceiveDataResponseClass.MonitoringPacketReceived = true;
+                        _ReceiveDataResponseClass.TransmiterID = 1024;
+                        _ReceiveDataResponseClass.MonitoringPacketBasicFormat = "Memory cleared";
+                        Call(Field(_srvMain, "_frmMain"), "_ReceiveDataJobClass_DataProcessCompleteDG", _ReceiveDataResponseClass);
                     }
                 }
                 finally
@@ -298,6 +317,33 @@ namespace Tests
             {
                 thrReceive.Abort();
             }
+        }
+
+        [Fact]
+        public void ExitEventEndsTheWorkerLoops()
+        {
+            SyncEvents[] _SyncEvents = { new SyncEvents(), new SyncEvents(), new SyncEvents() };
+            ReceiveDataJobClass _MonitoringDataJobClass = new ReceiveDataJobClass(_SyncEvents[1], null, new Queue<string>());
+            _MonitoringDataJobClass.usPortNumber = (ushort)Interlocked.Increment(ref nNextMonitoringPort);
+            ReceiveDataJobClass _AutomaticDumpJobClass = new ReceiveDataJobClass(_SyncEvents[2], null, null);
+            _AutomaticDumpJobClass.sAutomaticDumpTimes = "08:30";
+            Thread[] thrWorkers =
+            {
+                new Thread(new ReceiveDataJobClass(_SyncEvents[0], new Queue<CCalviTroPacket>(), null).ProcessReceivedData),
+                new Thread(_MonitoringDataJobClass.ProcessMonitoringData),
+                new Thread(_AutomaticDumpJobClass.ProcessDumpingData)
+            };
+            foreach (Thread thrWorker in thrWorkers)
+            {
+                thrWorker.IsBackground = true;
+                thrWorker.Start();
+            }
+            Thread.Sleep(500);
+            foreach (SyncEvents _SyncEvent in _SyncEvents)
+            {
+                _SyncEvent.ExitThreadEvent.Set();
+            }
+            WaitUntil(() => thrWorkers.All(thrWorker => !thrWorker.IsAlive), "A worker did not end.", 5000);
         }
     }
 }

@@ -37,6 +37,14 @@ namespace Tests
                 CFormDriver.Control<ToolStripMenuItem>(_frmMain, "mnuMainClientMonitoringServiceManager").PerformClick();
                 CFormDriver.Control<ToolStripMenuItem>(_frmMain, "mnuMainClientAgentService").PerformClick();
                 Assert.Equal(new[] { "The devices commander service is not installed.", "The agent service is not installed." }, _CFormDriver.lMessages);
+
+                // The service manager's Start and Stop tell why they can not control the service.
+                using (frmMonitoringServiceManager _frmMonitoringServiceManager = new frmMonitoringServiceManager())
+                {
+                    Click(_frmMonitoringServiceManager, "btnStart_Click");
+                    Click(_frmMonitoringServiceManager, "btnStop_Click");
+                }
+                Assert.Equal(4, _CFormDriver.lMessages.Count);
             }
         }
 

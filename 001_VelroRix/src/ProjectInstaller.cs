@@ -72,15 +72,20 @@ namespace VelroRix
                 // catch shows a message instead of failing the whole install.
                 sc.Start();
                 Application.DoEvents();
-                // There is no timeout, so the installer waits until the service reports Running.
-                sc.WaitForStatus(ServiceControllerStatus.Running);
+                // The installer waits at most 30 seconds for Running: a service that fails in its
+                // start routine ends Stopped, and the wait then throws TimeoutException.
+                sc.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(30));
                 Application.DoEvents();
             }
-            catch (InvalidOperationException)
+            catch (Exception ex) when (ex is InvalidOperationException || ex is System.ServiceProcess.TimeoutException)
             {
                 Application.DoEvents();
                 MessageBox.Show("Error, 'CalviTro Devices Commander Service Agent' can not start automatically. Please start the Service manually.", "Starting CalviTro Devices Commander Service Agent", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Application.DoEvents();
+            }
+            finally
+            {
+                sc.Close();
             }
         }
 
@@ -98,17 +103,18 @@ namespace VelroRix
                     Application.DoEvents();
                     sc.Stop();
                     Application.DoEvents();
-                    // With no timeout, uninstall waits here until the service reports Stopped.
-                    sc.WaitForStatus(ServiceControllerStatus.Stopped);
+                    // Uninstall waits at most 30 seconds for Stopped, then throws TimeoutException.
+                    sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(30));
                     Application.DoEvents();
                 }
-                catch (InvalidOperationException)
+                catch (Exception ex) when (ex is InvalidOperationException || ex is System.ServiceProcess.TimeoutException)
                 {
                     Application.DoEvents();
                     MessageBox.Show("Error, 'CalviTro Devices Commander Service Agent' can not stop automatically. Please stop the Service manually.", "Stopping CalviTro Devices Commander Service Agent", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     Application.DoEvents();
                 }
             }
+            sc.Close();
         }
     }
 }

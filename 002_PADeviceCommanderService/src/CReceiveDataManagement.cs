@@ -161,7 +161,10 @@ namespace PADeviceCommanderService
             while (true)
             {
                 Connect();
-                WaitHandle.WaitAny(_eventArray, nWaitForTimeout, true);
+                if (WaitHandle.WaitAny(_eventArray, nWaitForTimeout, true) == 2) //ExitThreadEvent
+                {
+                    return;
+                }
             }
         }
 
@@ -193,7 +196,9 @@ namespace PADeviceCommanderService
                 {
                     cSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                     IPHostEntry ipHostInfo = Dns.GetHostEntry(Dns.GetHostName());
-                    IPEndPoint localEndPoint = new IPEndPoint(ipHostInfo.AddressList[0], usPortNumber);
+                    // The socket is IPv4, so it takes the host's first IPv4 address.
+                    IPAddress ipAddress = Array.Find(ipHostInfo.AddressList, a => a.AddressFamily == AddressFamily.InterNetwork) ?? ipHostInfo.AddressList[0];
+                    IPEndPoint localEndPoint = new IPEndPoint(ipAddress, usPortNumber);
 
                     cSocket.Bind(localEndPoint);
                     cSocket.Listen(100);
@@ -218,6 +223,9 @@ namespace PADeviceCommanderService
                             case 2:
                                 {
                                     lnResponse = LocalNetworkResponse.Canceled;
+                                    // Set again, so that the loop that called Connect sees it
+                                    // and ends.
+                                    _syncEvents.ExitThreadEvent.Set();
                                     break;
                                 }
                             default:
@@ -326,6 +334,8 @@ namespace PADeviceCommanderService
             }
             catch (System.Net.Sockets.SocketException)
             {
+                // The client reset the connection: the port listens anew.
+                Disconnect();
             }
             catch (Exception)
             {
@@ -347,13 +357,17 @@ namespace PADeviceCommanderService
                 {
                     case "GetNextRecord\r\n":
                         {
-                            if (qReceivedMonitoringPacket.Count > 0)
+                            // frmMain fills the queue on the received-data thread.
+                            lock (qReceivedMonitoringPacket)
                             {
-                                sData = qReceivedMonitoringPacket.Dequeue().ToString().Trim() + "\r\n";
-                            }
-                            else
-                            {
-                                sData = "QueueIsEmpty\r\n";
+                                if (qReceivedMonitoringPacket.Count > 0)
+                                {
+                                    sData = qReceivedMonitoringPacket.Dequeue().ToString().Trim() + "\r\n";
+                                }
+                                else
+                                {
+                                    sData = "QueueIsEmpty\r\n";
+                                }
                             }
 
                             break;
@@ -463,7 +477,12 @@ namespace PADeviceCommanderService
                 {
                     _ReceiveDataResponseClass.Reset();
 
-                    CCalviTroPacket _CCalviTroPacket = this.qReceivedData.Dequeue();
+                    CCalviTroPacket _CCalviTroPacket;
+                    // The device client's thread fills the queue.
+                    lock (this.qReceivedData)
+                    {
+                        _CCalviTroPacket = this.qReceivedData.Dequeue();
+                    }
                     ushort usTransmitterID = _CCalviTroPacket.usTransmitterID;
                     _ReceiveDataResponseClass.TransmiterID = usTransmitterID;
 
@@ -487,6 +506,10 @@ namespace PADeviceCommanderService
 
                 switch (WaitHandle.WaitAny(_eventArray, nWaitForTimeout, true))
                 {
+                    case 2: //ExitThreadEvent
+                        {
+                            return;
+                        }
                     case 3: //GeneralStop1Event
                         {
                             bDumpMode = true;
@@ -523,14 +546,25 @@ namespace PADeviceCommanderService
 
             bool bStartDumping = false;
             int nDumpingTimeoutCounter = 0;
+            // The minute of the last dump: a dump that ends within its minute is not started
+            // again at the next check.
+            string sLastDumpingMinute = "";
 
             try
             {
                 for (int i = 0; i < nAllTimesCount; i++)
                 {
                     string[] sTimeSplit = sAllTimesSplit[i].Trim().Split(':');
-                    iAllTimes[i, 0] = int.Parse(sTimeSplit[0]);
-                    iAllTimes[i, 1] = int.Parse(sTimeSplit[1]);
+                    try
+                    {
+                        iAllTimes[i, 0] = int.Parse(sTimeSplit[0]);
+                        iAllTimes[i, 1] = int.Parse(sTimeSplit[1]);
+                    }
+                    catch
+                    {
+                        // An empty or malformed time matches no hour; the others still dump.
+                        iAllTimes[i, 0] = -1;
+                    }
                 }
 
                 while (true)
@@ -543,7 +577,7 @@ namespace PADeviceCommanderService
                             {
                                 case 2://ExitThreadEvent
                                     {
-                                        continue;
+                                        return;
                                     }
                                 case 3://GeneralStop1Event
                                     {
@@ -572,18 +606,22 @@ namespace PADeviceCommanderService
                     }
                     else
                     {
-                        WaitHandle.WaitAny(_eventArray, nTimeIntervalToCheck, true);
+                        if (WaitHandle.WaitAny(_eventArray, nTimeIntervalToCheck, true) == 2) //ExitThreadEvent
+                        {
+                            return;
+                        }
 
                         for (int i = 0; i < nAllTimesCount; i++)
                         {
                             DateTime _DateTime = DateTime.Now;
                             if (_DateTime.Hour == iAllTimes[i, 0])
                             {
-                                if (DateTime.Now.Minute == iAllTimes[i, 1])
+                                if (DateTime.Now.Minute == iAllTimes[i, 1] && _DateTime.ToString("yyyyMMddHHmm") != sLastDumpingMinute)
                                 {
                                     //Enter Dumping Mode
                                     bStartDumping = true;
                                     nDumpingTimeoutCounter = 0;
+                                    sLastDumpingMinute = _DateTime.ToString("yyyyMMddHHmm");
 
                                     this.EnterDumpingMode();
                                     break;

@@ -177,50 +177,55 @@ namespace PADeviceCommanderService
             {
                 if (_CMonitoringConnectionProperties.bUseConnectionString)
                 {
-                    // The basic format is comma-separated: field 0 reader, field 1 HHMM time,
-                    // field 2 YYMMDD date, field 3 hex code. Quotes are blanked before the fields
-                    // are trimmed.
-                    string[] sArray = _ReceiveDataResponseClass.MonitoringPacketBasicFormat.Replace('"', ' ').Split(',');
+                    // As in the text-file branch, a malformed record is dropped here, so that it
+                    // does not end the received-data thread.
+                    try
+                    {
+                        // The basic format is comma-separated: field 0 reader, field 1 HHMM time,
+                        // field 2 YYMMDD date, field 3 hex code. Quotes are blanked before the fields
+                        // are trimmed.
+                        string[] sArray = _ReceiveDataResponseClass.MonitoringPacketBasicFormat.Replace('"', ' ').Split(',');
 
-                    // Unlike the text-file branch, there is no try here, so a malformed record
-                    // throws inside the event handler.
-                    long Reader = long.Parse(sArray[0].Trim());
+                        long Reader = long.Parse(sArray[0].Trim());
 
-                    byte Byte0 = byte.Parse(sArray[2].Trim().Substring(0, 2));
-                    byte Byte1 = byte.Parse(sArray[2].Trim().Substring(2, 2));
-                    byte Byte2 = byte.Parse(sArray[2].Trim().Substring(4, 2));
-                    // The two-digit year is taken as 14YY in the Persian calendar and converted to
-                    // Gregorian. For example, 021110 becomes 1402-11-10, which is 2024-01-30, so
-                    // Byte0..2 become 24, 1, 30.
-                    DateTime date = CDateTimeUtility.ConvertPersianToGregorianDateTime(1400 + Byte0, Byte1, Byte2, 0, 0, 0, 0);
-                    Byte0 = (byte)(date.Year % 100);
-                    Byte1 = (byte)(date.Month);
-                    Byte2 = (byte)(date.Day);
+                        byte Byte0 = byte.Parse(sArray[2].Trim().Substring(0, 2));
+                        byte Byte1 = byte.Parse(sArray[2].Trim().Substring(2, 2));
+                        byte Byte2 = byte.Parse(sArray[2].Trim().Substring(4, 2));
+                        // The two-digit year is taken as 14YY in the Persian calendar and converted to
+                        // Gregorian. For example, 021110 becomes 1402-11-10, which is 2024-01-30, so
+                        // Byte0..2 become 24, 1, 30.
+                        DateTime date = CDateTimeUtility.ConvertPersianToGregorianDateTime(1400 + Byte0, Byte1, Byte2, 0, 0, 0, 0);
+                        Byte0 = (byte)(date.Year % 100);
+                        Byte1 = (byte)(date.Month);
+                        Byte2 = (byte)(date.Day);
 
-                    byte Byte3 = byte.Parse(sArray[1].Trim().Substring(0, 2));
-                    byte Byte4 = byte.Parse(sArray[1].Trim().Substring(2, 2));
-                    byte Byte5 = 0x00;
+                        byte Byte3 = byte.Parse(sArray[1].Trim().Substring(0, 2));
+                        byte Byte4 = byte.Parse(sArray[1].Trim().Substring(2, 2));
+                        byte Byte5 = 0x00;
 
-                    byte Byte6 = 0;
-                    // TryParse leaves Byte6 at 0 when the field is not a valid hex byte.
-                    byte.TryParse(sArray[3].Trim(), System.Globalization.NumberStyles.AllowHexSpecifier, null, out Byte6);
+                        byte Byte6 = 0;
+                        // TryParse leaves Byte6 at 0 when the field is not a valid hex byte.
+                        byte.TryParse(sArray[3].Trim(), System.Globalization.NumberStyles.AllowHexSpecifier, null, out Byte6);
 
-                    byte Byte9 = 0;
+                        byte Byte9 = 0;
 
-                    CGlobal _CGlobal = new CGlobal();
-                    _CGlobal.RestoreReceivedDataToDatabase(
-                        sDeviceList[_ReceiveDataResponseClass.TransmiterID],
-                        sConnectionString,
-                        Reader,
-                        Byte0,
-                        Byte1,
-                        Byte2,
-                        Byte3,
-                        Byte4,
-                        Byte5,
-                        Byte6,
-                        Byte9
-                        );
+                        CGlobal _CGlobal = new CGlobal();
+                        _CGlobal.RestoreReceivedDataToDatabase(
+                            sDeviceList[_ReceiveDataResponseClass.TransmiterID],
+                            sConnectionString,
+                            Reader,
+                            Byte0,
+                            Byte1,
+                            Byte2,
+                            Byte3,
+                            Byte4,
+                            Byte5,
+                            Byte6,
+                            Byte9
+                            );
+                    }
+                    catch
+                    { }
                 }
                 else if (_CMonitoringConnectionProperties.bUseTCPPort)
                 {
@@ -229,7 +234,11 @@ namespace PADeviceCommanderService
                     // e.g. 12,"0830",... becomes ...,"Gate1".
                     _MonitoringPacketDescriptiveFormat.Append(",\"" + sDeviceList[_ReceiveDataResponseClass.TransmiterID] + "\"");
                     _MonitoringPacketDescriptiveFormat = _MonitoringPacketDescriptiveFormat.Insert(0, _ReceiveDataResponseClass.MonitoringPacketBasicFormat);
-                    qReceivedMonitoringPacket.Enqueue(_MonitoringPacketDescriptiveFormat.ToString());
+                    // The TCP port's thread takes the records out of the queue.
+                    lock (qReceivedMonitoringPacket)
+                    {
+                        qReceivedMonitoringPacket.Enqueue(_MonitoringPacketDescriptiveFormat.ToString());
+                    }
                     Application.DoEvents();
                 }
                 else if (_CMonitoringConnectionProperties.bUseTextFile)
@@ -349,7 +358,11 @@ namespace PADeviceCommanderService
                 {
                     if (sDeviceList[cCalviTroPacket.usTransmitterID].Length > 0)
                     {
-                        qReceivedData.Enqueue(cCalviTroPacket);
+                        // The received-data thread takes the packets out of the queue.
+                        lock (qReceivedData)
+                        {
+                            qReceivedData.Enqueue(cCalviTroPacket);
+                        }
                         Application.DoEvents();
                     }
                 }

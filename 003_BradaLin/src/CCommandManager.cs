@@ -627,15 +627,14 @@ namespace BradaLin
                             {
                                 try
                                 {
-                                    // The first '/'-separated field is stored as the day and the
-                                    // third as the year. The frame below sends them in year,
-                                    // month, day order.
-                                    btDay = byte.Parse(sFromDateParts[0].Trim());
+                                    // The '/'-separated fields come in year, month, day order,
+                                    // as the help shows and as the frame below sends them.
+                                    btDay = byte.Parse(sFromDateParts[2].Trim());
                                     btMonth = byte.Parse(sFromDateParts[1].Trim());
-                                    btYear = byte.Parse(sFromDateParts[2].Trim());
-                                    btDayTo = byte.Parse(sToDateParts[0].Trim());
+                                    btYear = byte.Parse(sFromDateParts[0].Trim());
+                                    btDayTo = byte.Parse(sToDateParts[2].Trim());
                                     btMonthTo = byte.Parse(sToDateParts[1].Trim());
-                                    btYearTo = byte.Parse(sToDateParts[2].Trim());
+                                    btYearTo = byte.Parse(sToDateParts[0].Trim());
                                     
                                     bFromToDate = true;
                                 }
@@ -691,12 +690,12 @@ namespace BradaLin
                                     {
                                         try
                                         {
-                                            btDay = byte.Parse(sFromDateParts[0].Trim());
+                                            btDay = byte.Parse(sFromDateParts[2].Trim());
                                             btMonth = byte.Parse(sFromDateParts[1].Trim());
-                                            btYear = byte.Parse(sFromDateParts[2].Trim());
-                                            btDayTo = byte.Parse(sToDateParts[0].Trim());
+                                            btYear = byte.Parse(sFromDateParts[0].Trim());
+                                            btDayTo = byte.Parse(sToDateParts[2].Trim());
                                             btMonthTo = byte.Parse(sToDateParts[1].Trim());
-                                            btYearTo = byte.Parse(sToDateParts[2].Trim());
+                                            btYearTo = byte.Parse(sToDateParts[0].Trim());
                                             
                                             bFromToDate = true;
                                         }
@@ -749,14 +748,23 @@ namespace BradaLin
                                     {
                                         try
                                         {
-                                            btDay = byte.Parse(sFromDateParts[0].Trim());
+                                            btDay = byte.Parse(sFromDateParts[2].Trim());
                                             btMonth = byte.Parse(sFromDateParts[1].Trim());
-                                            btYear = byte.Parse(sFromDateParts[2].Trim());
-                                            btDayTo = byte.Parse(sToDateParts[0].Trim());
+                                            btYear = byte.Parse(sFromDateParts[0].Trim());
+                                            btDayTo = byte.Parse(sToDateParts[2].Trim());
                                             btMonthTo = byte.Parse(sToDateParts[1].Trim());
-                                            btYearTo = byte.Parse(sToDateParts[2].Trim());
+                                            btYearTo = byte.Parse(sToDateParts[0].Trim());
 
                                             bFromToDate = true;
+                                            // /append is only accepted together with /tofile.
+                                            bValidCommand = false;
+
+                                            try
+                                            {
+                                                e.Handled = true;
+                                                MessageBox.Show(rm.GetObject("message_invalid_parameters").ToString(), rm.GetObject("message_command_manager").ToString(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                            }
+                                            catch { }
                                         }
                                         catch
                                         {
@@ -791,12 +799,12 @@ namespace BradaLin
                             {
                                 try
                                 {
-                                    btDay = byte.Parse(sFromDateParts[0].Trim());
+                                    btDay = byte.Parse(sFromDateParts[2].Trim());
                                     btMonth = byte.Parse(sFromDateParts[1].Trim());
-                                    btYear = byte.Parse(sFromDateParts[2].Trim());
-                                    btDayTo = byte.Parse(sToDateParts[0].Trim());
+                                    btYear = byte.Parse(sFromDateParts[0].Trim());
+                                    btDayTo = byte.Parse(sToDateParts[2].Trim());
                                     btMonthTo = byte.Parse(sToDateParts[1].Trim());
-                                    btYearTo = byte.Parse(sToDateParts[2].Trim());
+                                    btYearTo = byte.Parse(sToDateParts[0].Trim());
                                     
                                     bFromToDate = true;
                                     if (sParameters[3].Trim().ToLower() == "/tofile")
@@ -846,30 +854,35 @@ namespace BradaLin
                     { 
                         case "/tofile" :
                             bDump2File = true;
-                            sParameters[2].Trim().ToLower();
-                            sFromDateParts = sParameters[2].Trim().Split(Convert.ToChar("/"));
-                            sToDateParts = sParameters[3].Trim().Split(Convert.ToChar("/"));
+                            // "/tofile /append FROM TO" or "/tofile FROM TO /append", as with
+                            // /append first.
+                            bAppend = true;
+                            int iFromDate = (sParameters[2].Trim().ToLower() == "/append") ? 3 : 2;
+                            sFromDateParts = sParameters[iFromDate].Trim().Split(Convert.ToChar("/"));
+                            sToDateParts = sParameters[iFromDate + 1].Trim().Split(Convert.ToChar("/"));
                             if (sFromDateParts.Length == 3 && sToDateParts.Length == 3)
                             {
                                 try
                                 {
-                                    btDay = byte.Parse(sFromDateParts[0].Trim());
+                                    btDay = byte.Parse(sFromDateParts[2].Trim());
                                     btMonth = byte.Parse(sFromDateParts[1].Trim());
-                                    btYear = byte.Parse(sFromDateParts[2].Trim());
-                                    btDayTo = byte.Parse(sToDateParts[0].Trim());
+                                    btYear = byte.Parse(sFromDateParts[0].Trim());
+                                    btDayTo = byte.Parse(sToDateParts[2].Trim());
                                     btMonthTo = byte.Parse(sToDateParts[1].Trim());
-                                    btYearTo = byte.Parse(sToDateParts[2].Trim());
+                                    btYearTo = byte.Parse(sToDateParts[0].Trim());
                                     
                                     bFromToDate = true;
-                                    sParameters[4].Trim().ToLower();
-                                    bValidCommand = false;
-
-                                    try
+                                    if ((iFromDate == 2) && (sParameters[4].Trim().ToLower() != "/append"))
                                     {
-                                        e.Handled = true;
-                                        MessageBox.Show(rm.GetObject("message_invalid_parameters").ToString(), rm.GetObject("message_command_manager").ToString(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                        bValidCommand = false;
+
+                                        try
+                                        {
+                                            e.Handled = true;
+                                            MessageBox.Show(rm.GetObject("message_invalid_parameters").ToString(), rm.GetObject("message_command_manager").ToString(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                        }
+                                        catch { }
                                     }
-                                    catch { }
                                 }
                                 catch
                                 {
@@ -907,12 +920,12 @@ namespace BradaLin
                                     {
                                         try
                                         {
-                                            btDay = byte.Parse(sFromDateParts[0].Trim());
+                                            btDay = byte.Parse(sFromDateParts[2].Trim());
                                             btMonth = byte.Parse(sFromDateParts[1].Trim());
-                                            btYear = byte.Parse(sFromDateParts[2].Trim());
-                                            btDayTo = byte.Parse(sToDateParts[0].Trim());
+                                            btYear = byte.Parse(sFromDateParts[0].Trim());
+                                            btDayTo = byte.Parse(sToDateParts[2].Trim());
                                             btMonthTo = byte.Parse(sToDateParts[1].Trim());
-                                            btYearTo = byte.Parse(sToDateParts[2].Trim());
+                                            btYearTo = byte.Parse(sToDateParts[0].Trim());
                                             
                                             bFromToDate = true;
                                         }
@@ -947,12 +960,12 @@ namespace BradaLin
                                     {
                                         try
                                         {
-                                            btDay = byte.Parse(sFromDateParts[0].Trim());
+                                            btDay = byte.Parse(sFromDateParts[2].Trim());
                                             btMonth = byte.Parse(sFromDateParts[1].Trim());
-                                            btYear = byte.Parse(sFromDateParts[2].Trim());
-                                            btDayTo = byte.Parse(sToDateParts[0].Trim());
+                                            btYear = byte.Parse(sFromDateParts[0].Trim());
+                                            btDayTo = byte.Parse(sToDateParts[2].Trim());
                                             btMonthTo = byte.Parse(sToDateParts[1].Trim());
-                                            btYearTo = byte.Parse(sToDateParts[2].Trim());
+                                            btYearTo = byte.Parse(sToDateParts[0].Trim());
 
                                             bFromToDate = true;
                                             if (sParameters[4].Trim().ToLower() == "/tofile")
@@ -1004,12 +1017,12 @@ namespace BradaLin
                             {
                                 try
                                 {
-                                    btDay = byte.Parse(sFromDateParts[0].Trim());
+                                    btDay = byte.Parse(sFromDateParts[2].Trim());
                                     btMonth = byte.Parse(sFromDateParts[1].Trim());
-                                    btYear = byte.Parse(sFromDateParts[2].Trim());
-                                    btDayTo = byte.Parse(sToDateParts[0].Trim());
+                                    btYear = byte.Parse(sFromDateParts[0].Trim());
+                                    btDayTo = byte.Parse(sToDateParts[2].Trim());
                                     btMonthTo = byte.Parse(sToDateParts[1].Trim());
-                                    btYearTo = byte.Parse(sToDateParts[2].Trim());
+                                    btYearTo = byte.Parse(sToDateParts[0].Trim());
                                     
                                     bFromToDate = true;
                                     switch (sParameters[3].Trim().ToLower())
@@ -1104,12 +1117,12 @@ namespace BradaLin
                                     {
                                         try
                                         {
-                                            btDay = byte.Parse(sFromDateParts[0].Trim());
+                                            btDay = byte.Parse(sFromDateParts[2].Trim());
                                             btMonth = byte.Parse(sFromDateParts[1].Trim());
-                                            btYear = byte.Parse(sFromDateParts[2].Trim());
-                                            btDayTo = byte.Parse(sToDateParts[0].Trim());
+                                            btYear = byte.Parse(sFromDateParts[0].Trim());
+                                            btDayTo = byte.Parse(sToDateParts[2].Trim());
                                             btMonthTo = byte.Parse(sToDateParts[1].Trim());
-                                            btYearTo = byte.Parse(sToDateParts[2].Trim());
+                                            btYearTo = byte.Parse(sToDateParts[0].Trim());
                                             
                                             bFromToDate = true;
                                             sParameters[5].Trim().ToLower();
@@ -1171,12 +1184,12 @@ namespace BradaLin
                                     {
                                         try
                                         {
-                                            btDay = byte.Parse(sFromDateParts[0].Trim());
+                                            btDay = byte.Parse(sFromDateParts[2].Trim());
                                             btMonth = byte.Parse(sFromDateParts[1].Trim());
-                                            btYear = byte.Parse(sFromDateParts[2].Trim());
-                                            btDayTo = byte.Parse(sToDateParts[0].Trim());
+                                            btYear = byte.Parse(sFromDateParts[0].Trim());
+                                            btDayTo = byte.Parse(sToDateParts[2].Trim());
                                             btMonthTo = byte.Parse(sToDateParts[1].Trim());
-                                            btYearTo = byte.Parse(sToDateParts[2].Trim());
+                                            btYearTo = byte.Parse(sToDateParts[0].Trim());
                                             
                                             bFromToDate = true;
                                             sParameters[5].Trim().ToLower();
@@ -1232,12 +1245,12 @@ namespace BradaLin
                             {
                                 try
                                 {
-                                    btDay = byte.Parse(sFromDateParts[0].Trim());
+                                    btDay = byte.Parse(sFromDateParts[2].Trim());
                                     btMonth = byte.Parse(sFromDateParts[1].Trim());
-                                    btYear = byte.Parse(sFromDateParts[2].Trim());
-                                    btDayTo = byte.Parse(sToDateParts[0].Trim());
+                                    btYear = byte.Parse(sFromDateParts[0].Trim());
+                                    btDayTo = byte.Parse(sToDateParts[2].Trim());
                                     btMonthTo = byte.Parse(sToDateParts[1].Trim());
-                                    btYearTo = byte.Parse(sToDateParts[2].Trim());
+                                    btYearTo = byte.Parse(sToDateParts[0].Trim());
                                     
                                     bFromToDate = true;
                                     switch (sParameters[3].Trim().ToLower())
@@ -1971,6 +1984,11 @@ namespace BradaLin
             try
             {
                 iCardNum = Int32.Parse(sParameters[1].Trim());
+                // The frame holds four BCD digits.
+                if ((iCardNum < 0) || (iCardNum > 9999))
+                {
+                    throw new Exception();
+                }
             }
             catch
             {
@@ -1984,7 +2002,7 @@ namespace BradaLin
             {
                 byte[] btMessage = { 0x01, 0x02, 0x2A, 00, 00 };
                 // Packs the card number as four BCD digits in two bytes, high pair first. For
-                // example, 1234 becomes 0x12, 0x34. The packing only holds for 0-9999.
+                // example, 1234 becomes 0x12, 0x34.
                 btMessage[3] = (byte)((byte)(iCardNum / 100) / 10 * 16 + (byte)(iCardNum / 100) % 10);
                 btMessage[4] = (byte)((byte)(iCardNum % 100) / 10 * 16 + (byte)(iCardNum % 100) % 10);
 
@@ -2012,6 +2030,11 @@ namespace BradaLin
             try
             {
                 iCardNum = Int32.Parse(sParameters[1].Trim());
+                // The frame holds four BCD digits.
+                if ((iCardNum < 0) || (iCardNum > 9999))
+                {
+                    throw new Exception();
+                }
             }
             catch
             {
@@ -2025,7 +2048,7 @@ namespace BradaLin
             {
                 byte[] btMessage = { 0x01, 0x02, 0x29, 00, 00 };
                 // Same four-digit BCD packing as adding a card. For example, 507 becomes 0x05,
-                // 0x07. It only holds for 0-9999.
+                // 0x07.
                 btMessage[3] = (byte)((byte)(iCardNum / 100) / 10 * 16 + (byte)(iCardNum / 100) % 10);
                 btMessage[4] = (byte)((byte)(iCardNum % 100) / 10 * 16 + (byte)(iCardNum % 100) % 10);
 
@@ -2054,8 +2077,8 @@ namespace BradaLin
             {
                 ilPassword = Int64.Parse(sParameters[1].Trim());
                 // Limits the password to at most eight decimal digits, matching the eight slots at
-                // bytes 3-10.
-                if ((ilPassword < 0) || (ilPassword > 99999999))
+                // bytes 3-10; the typed text fills the slots, so it may not be longer either.
+                if ((ilPassword < 0) || (ilPassword > 99999999) || (sParameters[1].Trim().Length > 8))
                 {
                     throw new Exception();
                 }

@@ -141,21 +141,23 @@ namespace BradaLin
 			{
 			}
 
+            // These Tag values are the keys that btnOk_Click switches on, so they must stay in
+            // step with its case labels. They are set before the try below, so that a missing
+            // resource key can not leave them null. The Text set from resources is free to vary
+            // by language.
+            pagCommandGeneral.Tag = "General";
+            pagCommandDumping.Tag = "Dumping";
+            pagCommandSendMessage.Tag = "SendMessage";
+            pagCommandCards.Tag = "Cards";
+            pagCommandSecurity.Tag = "Security";
+
 			try
 			{
 				pagCommandGeneral.Text = oMessageManager.GetObject(pagCommandGeneral.Name).ToString();
-                // These Tag values are the keys that btnOk_Click switches on, so they must stay in
-                // step with its case labels. The Text set from resources is free to vary by
-                // language.
-                pagCommandGeneral.Tag = "General";
 				pagCommandDumping.Text = oMessageManager.GetObject(pagCommandDumping.Name).ToString();
-                pagCommandDumping.Tag = "Dumping";
                 pagCommandSendMessage.Text = oMessageManager.GetObject(pagCommandSendMessage.Name).ToString();
-                pagCommandSendMessage.Tag = "SendMessage";
                 pagCommandCards.Text = oMessageManager.GetObject(pagCommandCards.Name).ToString();
-                pagCommandCards.Tag = "Cards";
                 pagCommandSecurity.Text = oMessageManager.GetObject(pagCommandSecurity.Name).ToString();
-                pagCommandSecurity.Tag = "Security";
 				
 				this.chkApplyToAllDevice.Text = oMessageManager.GetObject(chkApplyToAllDevice.Name).ToString();
 			}
@@ -386,14 +388,17 @@ namespace BradaLin
                             {
                                 Byte byTemp;
                                 arrDateFrom = this.mtxDateFrom.Text.Trim().Split('/');
-                                // The parts are parsed only when the text splits into exactly
-                                // three, so Byte.Parse can throw only for three-part text.
+                                // The parts are parsed when the text splits into exactly three;
+                                // any other text is refused as an invalid date, as is a part
+                                // that Byte.Parse refuses.
                                 if (arrDateFrom.Length == 3)
                                 {
                                     byTemp = Byte.Parse(arrDateFrom[0].Trim());
                                     byTemp = Byte.Parse(arrDateFrom[1].Trim());
                                     byTemp = Byte.Parse(arrDateFrom[2].Trim());
                                 }
+                                else
+                                    throw (new Exception());
 
                                 arrDateTo = this.mtxDateTo.Text.Trim().Split('/');
                                 if (arrDateTo.Length == 3)
@@ -402,6 +407,8 @@ namespace BradaLin
                                     byTemp = Byte.Parse(arrDateTo[1].Trim());
                                     byTemp = Byte.Parse(arrDateTo[2].Trim());
                                 }
+                                else
+                                    throw (new Exception());
 
                                 // Example: with From 01/02/03 and To 04/05/06 this gives "Dump
                                 // 01/02/03 04/05/06". The file switches may be appended below.
@@ -559,8 +566,9 @@ namespace BradaLin
             chkCurrentTime.Checked = true;
             chkCurrentDate.Checked = true;
             // Index 0 is selected by default. If the list stayed empty because a resource lookup
-            // failed, this assignment would throw, since there is no item 0.
-            cmbDayOfWeek.SelectedIndex = 0;
+            // failed, nothing is selected, and btnOk_Click refuses a typed date.
+            if (cmbDayOfWeek.Items.Count > 0)
+                cmbDayOfWeek.SelectedIndex = 0;
             optMonitoringOn.Checked = true;
         }
 

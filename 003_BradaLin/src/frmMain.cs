@@ -1197,7 +1197,7 @@ namespace BradaLin
 									iCurrIndex2 += 2;
 								}
 								
-								if (enDeviceType2 == DeviceType.RS232)
+								// Every device type of this list is kept: RS-232, TCP and UDP.
 								{
 									SDeviceProperty _SDeviceProperty2 =  new SDeviceProperty();
 									_SDeviceProperty2.sDeviceName = sDeviceName2;
@@ -1482,8 +1482,11 @@ namespace BradaLin
 				ServiceController sc = new ServiceController("CalviTro Devices Commander Service");
 				ServiceControllerStatus sccStatus = sc.Status;
 
-                frmMonitoringServiceManager _frmMonitoringServiceManager = new frmMonitoringServiceManager();
-				_frmMonitoringServiceManager.ShowDialog();
+                // Disposed when it closes, which ends its status poll.
+                using (frmMonitoringServiceManager _frmMonitoringServiceManager = new frmMonitoringServiceManager())
+				{
+					_frmMonitoringServiceManager.ShowDialog();
+				}
 			}
 			catch
 			{
@@ -2157,21 +2160,30 @@ namespace BradaLin
 					{
 						StreamWriter _StreamWriter = null;
 						
-						if (bAppendMode)
+						// A file that can not be written is told under the device's name, so
+						// that the dumped records are not taken as saved.
+						try
 						{
-							_StreamWriter = File.AppendText(sRestoreToFilePath + ".txt");
+							if (bAppendMode)
+							{
+								_StreamWriter = File.AppendText(sRestoreToFilePath + ".txt");
+							}
+							else
+							{
+								_StreamWriter = File.CreateText(sRestoreToFilePath + "_" + ToFileNamePart(sDeviceName) + ".txt");
+							}
+							
+							lock (this)
+							{
+								_CDisplayResponseMessage.sbData.Replace("\\\\", ",\"" + sDeviceName + "\"");
+								_StreamWriter.Write(_CDisplayResponseMessage.sbData);
+								_StreamWriter.Flush();
+								_StreamWriter.Close();
+							}
 						}
-						else
+						catch (Exception ex)
 						{
-							_StreamWriter = File.CreateText(sRestoreToFilePath + "_" + ToFileNamePart(sDeviceName) + ".txt");
-						}
-						
-						lock (this)
-						{
-							_CDisplayResponseMessage.sbData.Replace("\\\\", ",\"" + sDeviceName + "\"");
-							_StreamWriter.Write(_CDisplayResponseMessage.sbData);
-							_StreamWriter.Flush();
-							_StreamWriter.Close();
+							this.rtxResponse.AppendText("[[[ " + sDeviceName + " ]]] " + ex.Message + "\n");
 						}
 					}
 				}

@@ -50,6 +50,7 @@ namespace BradaLin
         private string sConnectionString;
         private System.Data.DataTable dtConnection;
         private System.Threading.AutoResetEvent CheckServiceStatus;
+        private System.Threading.RegisteredWaitHandle CheckServiceStatusWait;
         private System.ServiceProcess.ServiceControllerStatus ServiceControllerCurrentStatus;
         private CMonitoringConnectionProperties _CMonitoringConnectionProperties;
 
@@ -62,6 +63,11 @@ namespace BradaLin
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            // The status poll ends with the form.
+            if (disposing && (CheckServiceStatusWait != null))
+            {
+                CheckServiceStatusWait.Unregister(null);
             }
             base.Dispose(disposing);
         }
@@ -975,12 +981,11 @@ namespace BradaLin
                         bTimesOK = false;
                     }
                     
-                    // This is set even when an entry failed. It then holds only the entries before
-                    // the first bad one. It reaches the file only through the save in the success
-                    // branch.
-                    _CMonitoringConnectionProperties.sAutomaticDumpTimes = sTempTimesString;
+                    // This is set only when every entry passed, so that the entries before a bad
+                    // one never reach the file through a later save.
                     if (bTimesOK)
                     {
+                        _CMonitoringConnectionProperties.sAutomaticDumpTimes = sTempTimesString;
                         txtAutomaticDunpingTimes.Text = _CMonitoringConnectionProperties.sAutomaticDumpTimes;
                         SaveMonitoringConnectionProperties();
                     }
@@ -1011,33 +1016,49 @@ namespace BradaLin
         
         private void btnStart_Click(System.Object sender, System.EventArgs e)
         {
-            System.ServiceProcess.ServiceController ServiceController = new System.ServiceProcess.ServiceController("CalviTro Devices Commander Service");
-            // A paused service must be resumed with Continue. Start on a service that is not
-            // stopped throws. The polling keeps Start disabled while the service is running.
-            if (ServiceController.Status == System.ServiceProcess.ServiceControllerStatus.Paused)
+            // A service that is not installed, or that this user may not control, throws: the
+            // reason is shown.
+            try
             {
-                ServiceController.Continue();
+                System.ServiceProcess.ServiceController ServiceController = new System.ServiceProcess.ServiceController("CalviTro Devices Commander Service");
+                // A paused service must be resumed with Continue. Start on a service that is not
+                // stopped throws. The polling keeps Start disabled while the service is running.
+                if (ServiceController.Status == System.ServiceProcess.ServiceControllerStatus.Paused)
+                {
+                    ServiceController.Continue();
+                }
+                else
+                {
+                    ServiceController.Start();
+                }
             }
-            else
+            catch (Exception ex)
             {
-                ServiceController.Start();
+                MessageBox.Show(ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
         private void btnStop_Click(System.Object sender, System.EventArgs e)
         {
-            System.ServiceProcess.ServiceController ServiceController = new System.ServiceProcess.ServiceController("CalviTro Devices Commander Service");
-            // Stop is only enabled by the poller for Running and Paused.
-            ServiceController.Stop();
+            try
+            {
+                System.ServiceProcess.ServiceController ServiceController = new System.ServiceProcess.ServiceController("CalviTro Devices Commander Service");
+                // Stop is only enabled by the poller for Running and Paused.
+                ServiceController.Stop();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
         
         private void UpdateService()
         {
             CheckServiceStatus = new System.Threading.AutoResetEvent(false);
             // The event is never signalled, so the callback runs on a pool thread every 100 ms
-            // timeout for the life of the process (executeOnlyOnce is false). The callback must
+            // timeout (executeOnlyOnce is false) until Dispose unregisters it. The callback must
             // not touch controls directly.
-            System.Threading.ThreadPool.RegisterWaitForSingleObject(CheckServiceStatus, CheckServiceStatusEvent, null, 100, false);
+            CheckServiceStatusWait = System.Threading.ThreadPool.RegisterWaitForSingleObject(CheckServiceStatus, CheckServiceStatusEvent, null, 100, false);
             // StartPending is the starting value. The first real status read always differs from
             // it unless the service is itself starting.
             ServiceControllerCurrentStatus = System.ServiceProcess.ServiceControllerStatus.StartPending;
@@ -1052,8 +1073,10 @@ namespace BradaLin
         {
             try
             {
-                System.ServiceProcess.ServiceController serviceController = new System.ServiceProcess.ServiceController("CalviTro Devices Commander Service");
-                ServiceMonitorComplete(serviceController.Status);
+                using (System.ServiceProcess.ServiceController serviceController = new System.ServiceProcess.ServiceController("CalviTro Devices Commander Service"))
+                {
+                    ServiceMonitorComplete(serviceController.Status);
+                }
                 System.Windows.Forms.Application.DoEvents();
             }
             catch
@@ -1067,6 +1090,12 @@ namespace BradaLin
         
         private void ServiceMonitorComplete(System.ServiceProcess.ServiceControllerStatus ServiceControllerStatusValue)
         {
+            // Before the window handle exists, or after it is gone, there is no UI thread to post
+            // to, and InvokeRequired would be false: the poll is dropped.
+            if (!this.IsHandleCreated)
+            {
+                return;
+            }
             // Calls from the pool thread are re-posted to the UI thread with BeginInvoke. The
             // poller does not block on the UI.
             if (this.InvokeRequired)
