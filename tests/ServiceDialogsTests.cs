@@ -11,9 +11,9 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 003's dialogs for the two services. Mono has no Service Control Manager: the menu entries
-    /// say the services are not installed, and the service manager keeps its controls disabled, so
-    /// the tests call the dialogs' handlers as the buttons would.
+    /// BradaLin's dialogs for the two services. Mono has no Service Control Manager: the menu
+    /// entries say the services are not installed, and the service manager keeps its controls
+    /// disabled, so the tests call the dialogs' handlers as the buttons would.
     /// </summary>
     [Collection("StartupPath")]
     public class ServiceDialogsTests

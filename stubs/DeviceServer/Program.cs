@@ -1,5 +1,6 @@
 // Stand-in for the device server and its devices, which are not on these machines: a plain
-// console program that speaks ../shared/PROTOCOL.md on 127.0.0.1, so that 002 and 003 can run.
+// console program that speaks ../shared/PROTOCOL.md on 127.0.0.1, so that PADeviceCommanderService
+// and BradaLin can run.
 //   mono bin/DeviceServer.exe PORT ID=NAME [ID=NAME ...]
 // Standard input takes "swipe ID CARD in|out": that device sees a card.
 using System;

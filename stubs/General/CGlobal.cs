@@ -1,5 +1,5 @@
 // Stand-in for the maker's General library (see CDateTimeUtility.cs): it writes one received
-// record into the PostgreSQL table of 002_PADeviceCommanderService/CalviTroDataCenter.sql.
+// record into the PostgreSQL table of PADeviceCommanderService/CalviTroDataCenter.sql.
 using System;
 using Npgsql;
 

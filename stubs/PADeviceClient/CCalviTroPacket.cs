@@ -1,5 +1,6 @@
 // Stand-in for the device maker's client library, which can't be had here: this project's own
-// replacement, written from what 002 and 003 call, following ../shared/PROTOCOL.md.
+// replacement, written from what PADeviceCommanderService and BradaLin call, following
+// ../shared/PROTOCOL.md.
 namespace PADeviceClient
 {
     /// <summary>

@@ -1,5 +1,6 @@
 // Stand-in for the device maker's client library (see CCalviTroPacket.cs): it turns a device's
-// reply into the message that 002 and 003 show or hand on, as ../shared/PROTOCOL.md says.
+// reply into the message that PADeviceCommanderService and BradaLin show or hand on, as
+// ../shared/PROTOCOL.md says.
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -40,7 +40,7 @@ namespace PADeviceCommanderService
 
         /// <summary>
         /// Writes the public fields of oProperties as a table with one row, a column for each.
-        /// 003 keeps its own settings the same way.
+        /// BradaLin keeps its own settings the same way.
         /// </summary>
         public static bool WritePropertyFile(string sFullName, object oProperties, ref object dtData)
         {

@@ -2,7 +2,7 @@ namespace PADeviceCommanderService
 {
     /// <summary>
     /// The service's settings: where the device server is, and which sink takes the records. The
-    /// service reads them from its settings file, and 003's service manager writes them.
+    /// service reads them from its settings file, and BradaLin's service manager writes them.
     /// </summary>
     public class CMonitoringConnectionProperties
     {
