@@ -485,14 +485,11 @@ namespace BradaLin
         {
             InitializeComponent();
 
+            // Mirrors the whole form for right-to-left cultures before the resource texts are
+            // applied.
+            if (System.Threading.Thread.CurrentThread.CurrentCulture.TextInfo.IsRightToLeft)
             {
-                Form Base = this;
-                // Mirrors the whole form for right-to-left cultures before the resource texts are
-                // applied.
-                if (System.Threading.Thread.CurrentThread.CurrentCulture.TextInfo.IsRightToLeft)
-                {
-                    Base.RightToLeft = RightToLeft.Yes;
-                }
+                this.RightToLeft = RightToLeft.Yes;
             }
 
             // Resource texts replace the designer texts. A missing key leaves the designer text in
@@ -518,17 +515,14 @@ namespace BradaLin
             
             System.Windows.Forms.Application.DoEvents();
 
-            {
-                System.Data.DataTable Base = dtConnection;
-                // The table is empty at this point, so the new row gets ID 0.
-                int iRowIndex = Base.Rows.Count;
-                System.Data.DataRow NewItem = Base.NewRow();
-                NewItem["ID"] = iRowIndex;
-                NewItem["Product"] = "CalviTroDataCenter";
-                NewItem["ProductTitle"] = "CalviTro Data Center";
-                NewItem["Status"] = DatabaseManager.enDatabaseConnectionResponse.Error;
-                Base.Rows.Add(NewItem);
-            }
+            // The table is empty at this point, so the new row gets ID 0.
+            int iRowIndex = dtConnection.Rows.Count;
+            System.Data.DataRow NewItem = dtConnection.NewRow();
+            NewItem["ID"] = iRowIndex;
+            NewItem["Product"] = "CalviTroDataCenter";
+            NewItem["ProductTitle"] = "CalviTro Data Center";
+            NewItem["Status"] = DatabaseManager.enDatabaseConnectionResponse.Error;
+            dtConnection.Rows.Add(NewItem);
         }
         
         #endregion;
@@ -554,15 +548,8 @@ namespace BradaLin
             // Assigning the stored value alone would not raise the event when it equals the
             // current value.
             chkAutomaticDunpingEnabled.Checked = true;
-            {
-                bool Base = false;
-                chkAutomaticDunpingEnabled.Checked = Base;
-            }
-
-            {
-                bool Base = _CMonitoringConnectionProperties.bAutomaticDump;
-                chkAutomaticDunpingEnabled.Checked = Base;
-            }
+            chkAutomaticDunpingEnabled.Checked = false;
+            chkAutomaticDunpingEnabled.Checked = _CMonitoringConnectionProperties.bAutomaticDump;
             chkAutomaticDunpingReset.Checked = _CMonitoringConnectionProperties.bResetAfterSuccessfulDump;
             txtAutomaticDunpingTimes.Text = _CMonitoringConnectionProperties.sAutomaticDumpTimes;
 
@@ -768,25 +755,10 @@ namespace BradaLin
         /// </summary>
         private void optUseTCPPort_CheckedChanged(System.Object sender, System.EventArgs e)
         {
-            {
-                MaskedTextBox Base = mtxMonitoringPortNumber;
-                Base.ReadOnly = !optUseTCPPort.Checked;
-            }
-
-            {
-                Button Base = btnConnectionStringProperty;
-                Base.Enabled = !optUseTCPPort.Checked;
-            }
-
-            {
-                TextBox Base = txtUseTextFile;
-                Base.ReadOnly = optUseTCPPort.Checked;
-            }
-
-            {
-                Button Base = btnBrowseTextFile;
-                Base.Enabled = !optUseTCPPort.Checked;
-            }
+            mtxMonitoringPortNumber.ReadOnly = !optUseTCPPort.Checked;
+            btnConnectionStringProperty.Enabled = !optUseTCPPort.Checked;
+            txtUseTextFile.ReadOnly = optUseTCPPort.Checked;
+            btnBrowseTextFile.Enabled = !optUseTCPPort.Checked;
         }
         
         /// <summary>
@@ -795,24 +767,10 @@ namespace BradaLin
         /// </summary>
         private void optUseConnectionString_CheckedChanged(System.Object sender, System.EventArgs e)
         {
-            {
-                MaskedTextBox Base = mtxMonitoringPortNumber;
-                Base.ReadOnly = optUseConnectionString.Checked;
-            }
-
-            {
-                Button Base = btnConnectionStringProperty;
-                Base.Enabled = optUseConnectionString.Checked;
-            }
-            {
-                TextBox Base = txtUseTextFile;
-                Base.ReadOnly = optUseConnectionString.Checked;
-            }
-
-            {
-                Button Base = btnBrowseTextFile;
-                Base.Enabled = !optUseConnectionString.Checked;
-            }
+            mtxMonitoringPortNumber.ReadOnly = optUseConnectionString.Checked;
+            btnConnectionStringProperty.Enabled = optUseConnectionString.Checked;
+            txtUseTextFile.ReadOnly = optUseConnectionString.Checked;
+            btnBrowseTextFile.Enabled = !optUseConnectionString.Checked;
         }
 
         /// <summary>
@@ -821,24 +779,10 @@ namespace BradaLin
         /// </summary>
         private void optUseTextFile_CheckedChanged(System.Object sender, System.EventArgs e)
         {
-            {
-                MaskedTextBox Base = mtxMonitoringPortNumber;
-                Base.ReadOnly = optUseTextFile.Checked;
-            }
-
-            {
-                Button Base = btnConnectionStringProperty;
-                Base.Enabled = !optUseTextFile.Checked;
-            }
-            {
-                TextBox Base = txtUseTextFile;
-                Base.ReadOnly = !optUseTextFile.Checked;
-            }
-
-            {
-                Button Base = btnBrowseTextFile;
-                Base.Enabled = optUseTextFile.Checked;
-            }
+            mtxMonitoringPortNumber.ReadOnly = optUseTextFile.Checked;
+            btnConnectionStringProperty.Enabled = !optUseTextFile.Checked;
+            txtUseTextFile.ReadOnly = !optUseTextFile.Checked;
+            btnBrowseTextFile.Enabled = optUseTextFile.Checked;
         }
 
         /// <summary>
@@ -846,15 +790,8 @@ namespace BradaLin
         /// </summary>
         private void chkAutomaticDunpingEnabled_CheckedChanged(System.Object sender, System.EventArgs e)
         {
-            {
-                CheckBox Base = chkAutomaticDunpingReset;
-                Base.Enabled = chkAutomaticDunpingEnabled.Checked;
-            }
-
-            {
-                TextBox Base = txtAutomaticDunpingTimes;
-                Base.Enabled = chkAutomaticDunpingEnabled.Checked;
-            }
+            chkAutomaticDunpingReset.Enabled = chkAutomaticDunpingEnabled.Checked;
+            txtAutomaticDunpingTimes.Enabled = chkAutomaticDunpingEnabled.Checked;
         }
         
         private void btnApply_Click(System.Object sender, System.EventArgs e)
@@ -893,16 +830,13 @@ namespace BradaLin
                     // fails to parse and is reported as invalid. Values above 255, negative values
                     // and "1:2:3" style entries are also rejected.
                     string[] sTimes = sAutomaticDumpTimes.Split(',');
-                    string sTempString = "";
                     bool bTimesOK = true;
                     bool bFirstItemInserted = false;
                     if(sTimes.Length >= 1)
                     {
                         foreach (string sTimesItem in sTimes)
                         {
-                            sTempString = sTimesItem;
-
-                            string[] sTimesHMS = sTempString.Split(':');
+                            string[] sTimesHMS = sTimesItem.Split(':');
                             if(sTimesHMS.Length == 1)
                             {
                                 try
@@ -1106,8 +1040,6 @@ namespace BradaLin
             }
             else
             {
-                System.Resources.ResourceManager resources = new System.Resources.ResourceManager("CalviTroDeviceManager.Properties.CalviTroDeviceManager", System.Reflection.Assembly.GetExecutingAssembly());
-                resources.IgnoreCase = false;
                 // Stopped is the only status that enables Apply and both property groups. Settings
                 // can only be edited while the service is not running. Paused enables both Start
                 // (to resume) and Stop.
@@ -1115,26 +1047,11 @@ namespace BradaLin
                 {
                     case System.ServiceProcess.ServiceControllerStatus.Paused:
                         {
-                            {
-                                Button Base = btnStart;
-                                Base.Enabled = true;
-                            }
-                            {
-                                Button Base = btnStop;
-                                Base.Enabled = true;
-                            }
-                            {
-                                Button Base = btnApply;
-                                Base.Enabled = false;
-                            }
-                            {
-                                GroupBox Base = grpMonitoringServiceManagerProperty;
-                                Base.Enabled = false;
-                            }
-                            {
-                                GroupBox Base = grpAutomaticDumpingProperty;
-                                Base.Enabled = false;
-                            }
+                            btnStart.Enabled = true;
+                            btnStop.Enabled = true;
+                            btnApply.Enabled = false;
+                            grpMonitoringServiceManagerProperty.Enabled = false;
+                            grpAutomaticDumpingProperty.Enabled = false;
 
                             // Keeps the last status seen, so the state that is applied can be
                             // compared with the next poll.
@@ -1147,26 +1064,11 @@ namespace BradaLin
                         }
                     case System.ServiceProcess.ServiceControllerStatus.Running:
                         {
-                            {
-                                Button Base = btnStart;
-                                Base.Enabled = false;
-                            }
-                            {
-                                Button Base = btnStop;
-                                Base.Enabled = true;
-                            }
-                            {
-                                Button Base = btnApply;
-                                Base.Enabled = false;
-                            }
-                            {
-                                GroupBox Base = grpMonitoringServiceManagerProperty;
-                                Base.Enabled = false;
-                            }
-                            {
-                                GroupBox Base = grpAutomaticDumpingProperty;
-                                Base.Enabled = false;
-                            }
+                            btnStart.Enabled = false;
+                            btnStop.Enabled = true;
+                            btnApply.Enabled = false;
+                            grpMonitoringServiceManagerProperty.Enabled = false;
+                            grpAutomaticDumpingProperty.Enabled = false;
 
                             if (ServiceControllerCurrentStatus != ServiceControllerStatusValue)
                             {
@@ -1177,26 +1079,11 @@ namespace BradaLin
                         }
                     case System.ServiceProcess.ServiceControllerStatus.Stopped:
                         {
-                            {
-                                Button Base = btnStart;
-                                Base.Enabled = true;
-                            }
-                            {
-                                Button Base = btnStop;
-                                Base.Enabled = false;
-                            }
-                            {
-                                Button Base = btnApply;
-                                Base.Enabled = true;
-                            }
-                            {
-                                GroupBox Base = grpMonitoringServiceManagerProperty;
-                                Base.Enabled = true;
-                            }
-                            {
-                                GroupBox Base = grpAutomaticDumpingProperty;
-                                Base.Enabled = true;
-                            }
+                            btnStart.Enabled = true;
+                            btnStop.Enabled = false;
+                            btnApply.Enabled = true;
+                            grpMonitoringServiceManagerProperty.Enabled = true;
+                            grpAutomaticDumpingProperty.Enabled = true;
 
                             if (ServiceControllerCurrentStatus != ServiceControllerStatusValue)
                             {
@@ -1213,26 +1100,11 @@ namespace BradaLin
                             {
                                 ServiceControllerCurrentStatus = ServiceControllerStatusValue;
                             }
-                            {
-                                Button Base = btnStart;
-                                Base.Enabled = false;
-                            }
-                            {
-                                Button Base = btnStop;
-                                Base.Enabled = false;
-                            }
-                            {
-                                Button Base = btnApply;
-                                Base.Enabled = false;
-                            }
-                            {
-                                GroupBox Base = grpMonitoringServiceManagerProperty;
-                                Base.Enabled = false;
-                            }
-                            {
-                                GroupBox Base = grpAutomaticDumpingProperty;
-                                Base.Enabled = false;
-                            }
+                            btnStart.Enabled = false;
+                            btnStop.Enabled = false;
+                            btnApply.Enabled = false;
+                            grpMonitoringServiceManagerProperty.Enabled = false;
+                            grpAutomaticDumpingProperty.Enabled = false;
 
                             break;
                         }
@@ -1244,26 +1116,11 @@ namespace BradaLin
                             {
                                 ServiceControllerCurrentStatus = ServiceControllerStatusValue;
                             }
-                            {
-                                Button Base = btnStart;
-                                Base.Enabled = false;
-                            }
-                            {
-                                Button Base = btnStop;
-                                Base.Enabled = false;
-                            }
-                            {
-                                Button Base = btnApply;
-                                Base.Enabled = false;
-                            }
-                            {
-                                GroupBox Base = grpMonitoringServiceManagerProperty;
-                                Base.Enabled = false;
-                            }
-                            {
-                                GroupBox Base = grpAutomaticDumpingProperty;
-                                Base.Enabled = false;
-                            }
+                            btnStart.Enabled = false;
+                            btnStop.Enabled = false;
+                            btnApply.Enabled = false;
+                            grpMonitoringServiceManagerProperty.Enabled = false;
+                            grpAutomaticDumpingProperty.Enabled = false;
 
                             break;
                         }
