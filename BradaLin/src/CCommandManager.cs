@@ -222,7 +222,6 @@ namespace BradaLin
                 case 3:
                     // With three tokens the time is still parsed, but the extra token always makes
                     // the command invalid. The parse only decides which path shows the warning.
-                    sParameters[1].Trim().ToLower();
                     s = sParameters[1].Trim().Split(Convert.ToChar(":"));
                     if (s.Length == 3)
                     {
@@ -231,7 +230,6 @@ namespace BradaLin
                             bHour = byte.Parse(s[0].Trim()); bHour = (byte)((bHour / 10) * 16 + (bHour % 10));
                             bMinute = byte.Parse(s[1].Trim()); bMinute = (byte)((bMinute / 10) * 16 + (bMinute % 10));
                             bSecond = byte.Parse(s[2].Trim()); bSecond = (byte)((bSecond / 10) * 16 + (bSecond % 10));
-                            sParameters[2].Trim().ToLower();
                             bValidCommand = false;
 
                             try
@@ -426,7 +424,6 @@ namespace BradaLin
                 case 3:
                     // With three tokens the date is still parsed, but the extra token always makes
                     // the command invalid.
-                    sParameters[1].Trim().ToLower();
                     sDateParts = sParameters[1].Trim().Split(Convert.ToChar("/"));
                     if (sDateParts.Length == 4)
                     {
@@ -471,7 +468,6 @@ namespace BradaLin
                                 break;
                             }
 
-                            sParameters[2].Trim().ToLower();
                             bValidCommand = false;
                             
                             try
@@ -673,7 +669,6 @@ namespace BradaLin
                             { 
                                 case "/append":
                                     bAppend = true;
-                                    sParameters[3].Trim().ToLower();
                                     bValidCommand = false;
 
                                     try
@@ -731,7 +726,6 @@ namespace BradaLin
                             { 
                                 case "/tofile" : 
                                     bDump2File = true;
-                                    sParameters[3].Trim().ToLower();
                                     bValidCommand = false;
 
                                     try
@@ -1110,7 +1104,6 @@ namespace BradaLin
                             {
                                 case "/append":
                                     bAppend = true;
-                                    sParameters[3].Trim().ToLower();
                                     sFromDateParts = sParameters[3].Trim().Split(Convert.ToChar("/"));
                                     sToDateParts = sParameters[4].Trim().Split(Convert.ToChar("/"));
                                     if (sFromDateParts.Length == 3 && sToDateParts.Length == 3)
@@ -1125,7 +1118,6 @@ namespace BradaLin
                                             btYearTo = byte.Parse(sToDateParts[0].Trim());
                                             
                                             bFromToDate = true;
-                                            sParameters[5].Trim().ToLower();
                                             bValidCommand = false;
 
                                             try
@@ -1177,7 +1169,6 @@ namespace BradaLin
                             {
                                 case "/tofile":
                                     bDump2File = true;
-                                    sParameters[3].Trim().ToLower();
                                     sFromDateParts = sParameters[3].Trim().Split(Convert.ToChar("/"));
                                     sToDateParts = sParameters[4].Trim().Split(Convert.ToChar("/"));
                                     if (sFromDateParts.Length == 3 && sToDateParts.Length == 3)
@@ -1192,7 +1183,6 @@ namespace BradaLin
                                             btYearTo = byte.Parse(sToDateParts[0].Trim());
                                             
                                             bFromToDate = true;
-                                            sParameters[5].Trim().ToLower();
                                             bValidCommand = false;
 
                                             try
@@ -1261,7 +1251,6 @@ namespace BradaLin
                                             {
                                                 case "/tofile":
                                                     bDump2File = true;
-                                                    sParameters[5].Trim().ToLower();
                                                     bValidCommand = false;
 
                                                     try
@@ -1289,7 +1278,6 @@ namespace BradaLin
                                             {
                                                 case "/append":
                                                     bAppend = true;
-                                                    sParameters[5].Trim().ToLower();
                                                     bValidCommand = false;
 
                                                     try
@@ -1590,7 +1578,6 @@ namespace BradaLin
                     { 
                         case "/on" :
                             bOn = true;
-                            sParameters[2].Trim().ToLower();
                             bValidCommand = false;
 
                             try
@@ -1602,7 +1589,6 @@ namespace BradaLin
                         break;
                         case "/off" :
                             bOn = false;
-                            sParameters[2].Trim().ToLower();
                             bValidCommand = false;
 
                             try
