@@ -220,7 +220,7 @@ namespace Tests
                         // dropped and does not end the received-data thread.
                         ReceiveDataResponseClass _ReceiveDataResponseClass = new ReceiveDataResponseClass();
                         _ReceiveDataResponseClass.MonitoringPacketReceived = true;
-                        _ReceiveDataResponseClass.TransmiterID = 1024;
+                        _ReceiveDataResponseClass.TransmitterID = 1024;
                         _ReceiveDataResponseClass.MonitoringPacketBasicFormat = "Memory cleared";
                         Call(Field(_srvMain, "_frmMain"), "_ReceiveDataJobClass_DataProcessCompleteDG", _ReceiveDataResponseClass);
                     }
@@ -289,7 +289,7 @@ namespace Tests
             _ReceiveDataJobClass.DataProcessCompleteDG += (_ReceiveDataResponseClass) =>
             {
                 if (_ReceiveDataResponseClass.MonitoringPacketReceived)
-                    lock (lRecords) lRecords.Add(_ReceiveDataResponseClass.TransmiterID + ":" + _ReceiveDataResponseClass.MonitoringPacketBasicFormat);
+                    lock (lRecords) lRecords.Add(_ReceiveDataResponseClass.TransmitterID + ":" + _ReceiveDataResponseClass.MonitoringPacketBasicFormat);
             };
 
             Action<ushort, byte[]> Receive = (usDevice, byData) =>

@@ -63,9 +63,9 @@ namespace Tests
                 _CFormDriver.OnDialog = frmDialog => CFormDriver.AnswerFileDialog(frmDialog, sTextFileName);
                 Click(_frmMonitoringServiceManager, "btnBrowseTextFile_Click");
                 Assert.Equal(sTextFileName, CFormDriver.Control<TextBox>(_frmMonitoringServiceManager, "txtUseTextFile").Text);
-                CFormDriver.Control<CheckBox>(_frmMonitoringServiceManager, "chkAutomaticDunpingEnabled").Checked = true;
-                CFormDriver.Control<CheckBox>(_frmMonitoringServiceManager, "chkAutomaticDunpingReset").Checked = true;
-                CFormDriver.Control<TextBox>(_frmMonitoringServiceManager, "txtAutomaticDunpingTimes").Text = "7, 13:5";
+                CFormDriver.Control<CheckBox>(_frmMonitoringServiceManager, "chkAutomaticDumpingEnabled").Checked = true;
+                CFormDriver.Control<CheckBox>(_frmMonitoringServiceManager, "chkAutomaticDumpingReset").Checked = true;
+                CFormDriver.Control<TextBox>(_frmMonitoringServiceManager, "txtAutomaticDumpingTimes").Text = "7, 13:5";
                 Click(_frmMonitoringServiceManager, "btnApply_Click");
                 Assert.Empty(_CFormDriver.lMessages);
 
@@ -103,8 +103,8 @@ namespace Tests
                 Click(_frmMonitoringServiceManager, "btnApply_Click");
 
                 mtxMonitoringPortNumber.Text = "8094";
-                CFormDriver.Control<CheckBox>(_frmMonitoringServiceManager, "chkAutomaticDunpingEnabled").Checked = true;
-                CFormDriver.Control<TextBox>(_frmMonitoringServiceManager, "txtAutomaticDunpingTimes").Text = "08:30, 24:00";
+                CFormDriver.Control<CheckBox>(_frmMonitoringServiceManager, "chkAutomaticDumpingEnabled").Checked = true;
+                CFormDriver.Control<TextBox>(_frmMonitoringServiceManager, "txtAutomaticDumpingTimes").Text = "08:30, 24:00";
                 Click(_frmMonitoringServiceManager, "btnApply_Click");
 
                 Assert.Equal(new[] { "Invalid server or monitoring port number.", "Invalid automatic dump times: give hh:mm, separated by commas." }, _CFormDriver.lMessages);

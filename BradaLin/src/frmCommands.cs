@@ -239,7 +239,7 @@ namespace BradaLin
             oMessageManager.IgnoreCase = false;
             
             bool blnInvalidInput = false;
-            string[] arrInutVariables, arrDateFrom, arrDateTo;
+            string[] arrInputVariables, arrDateFrom, arrDateTo;
 
             // The switch keys on the Tag strings set in UpdateLayoutResource, not on the localized
             // tab text, so each case label must match one of those Tag values exactly.
@@ -256,15 +256,15 @@ namespace BradaLin
                         {
                             try
                             {
-                                arrInutVariables = this.mtxTime.Text.Trim().Split(':');
-                                if (arrInutVariables.Length != 3)
+                                arrInputVariables = this.mtxTime.Text.Trim().Split(':');
+                                if (arrInputVariables.Length != 3)
                                     throw (new Exception());
                                 // Parsing each part as a Byte only checks that it is a number from
                                 // 0 to 255. It does not check the hour, minute or second range, so
                                 // "99:99:99" still passes.
-                                Byte byTemp = Byte.Parse(arrInutVariables[0].Trim());
-                                byTemp = Byte.Parse(arrInutVariables[1].Trim());
-                                byTemp = Byte.Parse(arrInutVariables[2].Trim());
+                                Byte byTemp = Byte.Parse(arrInputVariables[0].Trim());
+                                byTemp = Byte.Parse(arrInputVariables[1].Trim());
+                                byTemp = Byte.Parse(arrInputVariables[2].Trim());
                                 // The text is sent as typed, for example "Time 13:05:00".
                                 Command = "Time " + mtxTime.Text.Trim();
                             }
@@ -283,15 +283,15 @@ namespace BradaLin
                         {
                             try
                             {
-                                arrInutVariables = this.mtxDate.Text.Trim().Split('/');
-                                if (arrInutVariables.Length != 3)
+                                arrInputVariables = this.mtxDate.Text.Trim().Split('/');
+                                if (arrInputVariables.Length != 3)
                                     throw (new Exception());
 
                                 // As with the time, each part only has to fit in a byte; neither
                                 // the day and month range nor the year order is checked.
-                                Byte byTemp = Byte.Parse(arrInutVariables[0].Trim());
-                                byTemp = Byte.Parse(arrInutVariables[1].Trim());
-                                byTemp = Byte.Parse(arrInutVariables[2].Trim());
+                                Byte byTemp = Byte.Parse(arrInputVariables[0].Trim());
+                                byTemp = Byte.Parse(arrInputVariables[1].Trim());
+                                byTemp = Byte.Parse(arrInputVariables[2].Trim());
 
                                 // The day abbreviation is appended after an extra "/", for example
                                 // "Date 01/02/03/Mon" for date text 01/02/03 with Monday selected.
@@ -482,16 +482,16 @@ namespace BradaLin
                     }
                     break;
                 case "Security":
-                    long lPasssord = 0;
+                    long lPassword = 0;
                     try
                     {
                         // Going through long drops leading zeros, so "00001234" is sent as
                         // "Password 1234". The eight-digit mask keeps the value well inside the
                         // range of long.
-                        lPasssord = long.Parse(this.mtxSecurityPassword.Text.Trim());
-                        if (lPasssord <= 0)
+                        lPassword = long.Parse(this.mtxSecurityPassword.Text.Trim());
+                        if (lPassword <= 0)
                             throw (new Exception());
-                        Command = "Password " + lPasssord.ToString().Trim();
+                        Command = "Password " + lPassword.ToString().Trim();
                     }
                     catch
                     {

@@ -1607,7 +1607,7 @@ namespace BradaLin
 		
 		#endregion
 
-	    #region Queue Handeling
+	    #region Queue Handling
 
 		private void DumpDisplayStatusBarMessage(Object state, bool timedOut)
 		{
@@ -1998,7 +1998,7 @@ namespace BradaLin
 		}
 		#endregion
 
-	    #region Queue Handeling
+	    #region Queue Handling
 
 		private void DumpDisplayResponse(Object state, bool timedOut)
 		{

@@ -33,9 +33,9 @@ namespace BradaLin
         private Button btnConnectionStringProperty;
         private GroupBox grpAutomaticDumpingProperty;
         private TableLayoutPanel tableLayoutPanel5;
-        private CheckBox chkAutomaticDunpingEnabled;
-        private CheckBox chkAutomaticDunpingReset;
-        private TextBox txtAutomaticDunpingTimes;
+        private CheckBox chkAutomaticDumpingEnabled;
+        private CheckBox chkAutomaticDumpingReset;
+        private TextBox txtAutomaticDumpingTimes;
         private RadioButton optUseTextFile;
         private TextBox txtUseTextFile;
         private Button btnBrowseTextFile;
@@ -78,9 +78,9 @@ namespace BradaLin
             this.toolStripContainer1 = new ToolStripContainer();
             this.grpAutomaticDumpingProperty = new GroupBox();
             this.tableLayoutPanel5 = new TableLayoutPanel();
-            this.chkAutomaticDunpingEnabled = new CheckBox();
-            this.chkAutomaticDunpingReset = new CheckBox();
-            this.txtAutomaticDunpingTimes = new TextBox();
+            this.chkAutomaticDumpingEnabled = new CheckBox();
+            this.chkAutomaticDumpingReset = new CheckBox();
+            this.txtAutomaticDumpingTimes = new TextBox();
             this.btnApply = new Button();
             this.grpMonitoringServiceStatus = new GroupBox();
             this.tableLayoutPanel4 = new TableLayoutPanel();
@@ -146,9 +146,9 @@ namespace BradaLin
             this.tableLayoutPanel5.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.tableLayoutPanel5.ColumnCount = 1;
             this.tableLayoutPanel5.ColumnStyles.Add(new ColumnStyle());
-            this.tableLayoutPanel5.Controls.Add(this.chkAutomaticDunpingEnabled, 0, 0);
-            this.tableLayoutPanel5.Controls.Add(this.chkAutomaticDunpingReset, 0, 1);
-            this.tableLayoutPanel5.Controls.Add(this.txtAutomaticDunpingTimes, 0, 2);
+            this.tableLayoutPanel5.Controls.Add(this.chkAutomaticDumpingEnabled, 0, 0);
+            this.tableLayoutPanel5.Controls.Add(this.chkAutomaticDumpingReset, 0, 1);
+            this.tableLayoutPanel5.Controls.Add(this.txtAutomaticDumpingTimes, 0, 2);
             this.tableLayoutPanel5.Dock = DockStyle.Fill;
             this.tableLayoutPanel5.Location = new Point(3, 16);
             this.tableLayoutPanel5.Name = "tableLayoutPanel5";
@@ -159,36 +159,36 @@ namespace BradaLin
             this.tableLayoutPanel5.Size = new Size(380, 109);
             this.tableLayoutPanel5.TabIndex = 0;
             // 
-            // chkAutomaticDunpingEnabled
+            // chkAutomaticDumpingEnabled
             // 
-            this.chkAutomaticDunpingEnabled.AutoSize = true;
-            this.chkAutomaticDunpingEnabled.Location = new Point(3, 3);
-            this.chkAutomaticDunpingEnabled.Name = "chkAutomaticDunpingEnabled";
-            this.chkAutomaticDunpingEnabled.Size = new Size(192, 17);
-            this.chkAutomaticDunpingEnabled.TabIndex = 0;
-            this.chkAutomaticDunpingEnabled.Text = "Dump Device(s) at specified time(s)";
-            this.chkAutomaticDunpingEnabled.UseVisualStyleBackColor = true;
-            this.chkAutomaticDunpingEnabled.CheckedChanged += new EventHandler(this.chkAutomaticDunpingEnabled_CheckedChanged);
+            this.chkAutomaticDumpingEnabled.AutoSize = true;
+            this.chkAutomaticDumpingEnabled.Location = new Point(3, 3);
+            this.chkAutomaticDumpingEnabled.Name = "chkAutomaticDumpingEnabled";
+            this.chkAutomaticDumpingEnabled.Size = new Size(192, 17);
+            this.chkAutomaticDumpingEnabled.TabIndex = 0;
+            this.chkAutomaticDumpingEnabled.Text = "Dump Device(s) at specified time(s)";
+            this.chkAutomaticDumpingEnabled.UseVisualStyleBackColor = true;
+            this.chkAutomaticDumpingEnabled.CheckedChanged += new EventHandler(this.chkAutomaticDumpingEnabled_CheckedChanged);
             // 
-            // chkAutomaticDunpingReset
+            // chkAutomaticDumpingReset
             // 
-            this.chkAutomaticDunpingReset.AutoSize = true;
-            this.chkAutomaticDunpingReset.Location = new Point(3, 26);
-            this.chkAutomaticDunpingReset.Name = "chkAutomaticDunpingReset";
-            this.chkAutomaticDunpingReset.Size = new Size(208, 17);
-            this.chkAutomaticDunpingReset.TabIndex = 1;
-            this.chkAutomaticDunpingReset.Text = "Reset Device(s) after successful dump";
-            this.chkAutomaticDunpingReset.UseVisualStyleBackColor = true;
+            this.chkAutomaticDumpingReset.AutoSize = true;
+            this.chkAutomaticDumpingReset.Location = new Point(3, 26);
+            this.chkAutomaticDumpingReset.Name = "chkAutomaticDumpingReset";
+            this.chkAutomaticDumpingReset.Size = new Size(208, 17);
+            this.chkAutomaticDumpingReset.TabIndex = 1;
+            this.chkAutomaticDumpingReset.Text = "Reset Device(s) after successful dump";
+            this.chkAutomaticDumpingReset.UseVisualStyleBackColor = true;
             // 
-            // txtAutomaticDunpingTimes
+            // txtAutomaticDumpingTimes
             // 
-            this.txtAutomaticDunpingTimes.Dock = DockStyle.Fill;
-            this.txtAutomaticDunpingTimes.Location = new Point(3, 49);
-            this.txtAutomaticDunpingTimes.Multiline = true;
-            this.txtAutomaticDunpingTimes.Name = "txtAutomaticDunpingTimes";
-            this.txtAutomaticDunpingTimes.ScrollBars = ScrollBars.Both;
-            this.txtAutomaticDunpingTimes.Size = new Size(374, 57);
-            this.txtAutomaticDunpingTimes.TabIndex = 2;
+            this.txtAutomaticDumpingTimes.Dock = DockStyle.Fill;
+            this.txtAutomaticDumpingTimes.Location = new Point(3, 49);
+            this.txtAutomaticDumpingTimes.Multiline = true;
+            this.txtAutomaticDumpingTimes.Name = "txtAutomaticDumpingTimes";
+            this.txtAutomaticDumpingTimes.ScrollBars = ScrollBars.Both;
+            this.txtAutomaticDumpingTimes.Size = new Size(374, 57);
+            this.txtAutomaticDumpingTimes.TabIndex = 2;
             // 
             // btnApply
             // 
@@ -547,11 +547,11 @@ namespace BradaLin
             // stored value is. The reset checkbox and times box then match the final state.
             // Assigning the stored value alone would not raise the event when it equals the
             // current value.
-            chkAutomaticDunpingEnabled.Checked = true;
-            chkAutomaticDunpingEnabled.Checked = false;
-            chkAutomaticDunpingEnabled.Checked = _CMonitoringConnectionProperties.bAutomaticDump;
-            chkAutomaticDunpingReset.Checked = _CMonitoringConnectionProperties.bResetAfterSuccessfulDump;
-            txtAutomaticDunpingTimes.Text = _CMonitoringConnectionProperties.sAutomaticDumpTimes;
+            chkAutomaticDumpingEnabled.Checked = true;
+            chkAutomaticDumpingEnabled.Checked = false;
+            chkAutomaticDumpingEnabled.Checked = _CMonitoringConnectionProperties.bAutomaticDump;
+            chkAutomaticDumpingReset.Checked = _CMonitoringConnectionProperties.bResetAfterSuccessfulDump;
+            txtAutomaticDumpingTimes.Text = _CMonitoringConnectionProperties.sAutomaticDumpTimes;
 
             txtUseTextFile.Text = _CMonitoringConnectionProperties.sTextFileName;
             // File paths stay left-to-right even when the form is mirrored.
@@ -621,11 +621,11 @@ namespace BradaLin
             try
             {
                 grpAutomaticDumpingProperty.Text = resources.GetObject(grpAutomaticDumpingProperty.Name).ToString();
-                chkAutomaticDunpingEnabled.Text = resources.GetObject(chkAutomaticDunpingEnabled.Name).ToString();
-                chkAutomaticDunpingReset.Text = resources.GetObject(chkAutomaticDunpingReset.Name).ToString();
+                chkAutomaticDumpingEnabled.Text = resources.GetObject(chkAutomaticDumpingEnabled.Name).ToString();
+                chkAutomaticDumpingReset.Text = resources.GetObject(chkAutomaticDumpingReset.Name).ToString();
                 // Dump times are typed as digits and colons, so the box stays left-to-right even
                 // under a right-to-left culture.
-                txtAutomaticDunpingTimes.RightToLeft = RightToLeft.No;
+                txtAutomaticDumpingTimes.RightToLeft = RightToLeft.No;
             }
             catch
             {
@@ -788,10 +788,10 @@ namespace BradaLin
         /// <summary>
         /// The reset option and the dump times only matter when automatic dumping is on.
         /// </summary>
-        private void chkAutomaticDunpingEnabled_CheckedChanged(System.Object sender, System.EventArgs e)
+        private void chkAutomaticDumpingEnabled_CheckedChanged(System.Object sender, System.EventArgs e)
         {
-            chkAutomaticDunpingReset.Enabled = chkAutomaticDunpingEnabled.Checked;
-            txtAutomaticDunpingTimes.Enabled = chkAutomaticDunpingEnabled.Checked;
+            chkAutomaticDumpingReset.Enabled = chkAutomaticDumpingEnabled.Checked;
+            txtAutomaticDumpingTimes.Enabled = chkAutomaticDumpingEnabled.Checked;
         }
         
         private void btnApply_Click(System.Object sender, System.EventArgs e)
@@ -815,13 +815,13 @@ namespace BradaLin
                 _CMonitoringConnectionProperties.bUseConnectionString = optUseConnectionString.Checked;
                 _CMonitoringConnectionProperties.bUseTextFile = optUseTextFile.Checked;
                 _CMonitoringConnectionProperties.sTextFileName = txtUseTextFile.Text.Trim();
-                _CMonitoringConnectionProperties.bAutomaticDump = chkAutomaticDunpingEnabled.Checked;
-                _CMonitoringConnectionProperties.bResetAfterSuccessfulDump = chkAutomaticDunpingReset.Checked;
+                _CMonitoringConnectionProperties.bAutomaticDump = chkAutomaticDumpingEnabled.Checked;
+                _CMonitoringConnectionProperties.bResetAfterSuccessfulDump = chkAutomaticDumpingReset.Checked;
                 // With automatic dumping off, the times box is neither validated nor saved. Its
                 // old stored value stays in the properties object.
                 if(_CMonitoringConnectionProperties.bAutomaticDump)
                 {
-                    string sAutomaticDumpTimes = txtAutomaticDunpingTimes.Text.Trim();
+                    string sAutomaticDumpTimes = txtAutomaticDumpingTimes.Text.Trim();
                     string sTempTimesString = "";
                     
                     // Each comma-separated entry becomes "HH" or "HH:MM" and is rebuilt
@@ -920,7 +920,7 @@ namespace BradaLin
                     if (bTimesOK)
                     {
                         _CMonitoringConnectionProperties.sAutomaticDumpTimes = sTempTimesString;
-                        txtAutomaticDunpingTimes.Text = _CMonitoringConnectionProperties.sAutomaticDumpTimes;
+                        txtAutomaticDumpingTimes.Text = _CMonitoringConnectionProperties.sAutomaticDumpTimes;
                         SaveMonitoringConnectionProperties();
                     }
                     else

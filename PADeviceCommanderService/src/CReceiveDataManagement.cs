@@ -23,7 +23,7 @@ namespace PADeviceCommanderService
     {
         private bool bMonitoringPacket;
         private string sMonitoringPacketBasicFormat;
-        private ushort usTransmiterID;
+        private ushort usTransmitterID;
 
         public bool MonitoringPacketReceived
         {
@@ -37,10 +37,10 @@ namespace PADeviceCommanderService
             set { sMonitoringPacketBasicFormat = value; }
         }
 
-        public ushort TransmiterID
+        public ushort TransmitterID
         {
-            get { return usTransmiterID; }
-            set { usTransmiterID = value; }
+            get { return usTransmitterID; }
+            set { usTransmitterID = value; }
         }
 
         public ReceiveDataResponseClass()
@@ -52,7 +52,7 @@ namespace PADeviceCommanderService
         {
             bMonitoringPacket = false;
             sMonitoringPacketBasicFormat = "";
-            usTransmiterID = 0;
+            usTransmitterID = 0;
         }
     }
 
@@ -139,7 +139,7 @@ namespace PADeviceCommanderService
             byYear = new byte[ushort.MaxValue + 1];
             byMonth = new byte[ushort.MaxValue + 1];
             byDay = new byte[ushort.MaxValue + 1];
-            sdate = new string[ushort.MaxValue + 1];
+            sDate = new string[ushort.MaxValue + 1];
             sInOutTypeCode = new string[ushort.MaxValue + 1];
             sInOutType = new string[ushort.MaxValue + 1];
             byE3Counter = new byte[ushort.MaxValue + 1];
@@ -438,7 +438,7 @@ namespace PADeviceCommanderService
                 {
                     ReceiveDataResponseClass _ReceiveDataResponseClass = new ReceiveDataResponseClass();
                     _ReceiveDataResponseClass.MonitoringPacketReceived = true;
-                    _ReceiveDataResponseClass.TransmiterID = _CDisplayResponseMessage.usTransmitterID;
+                    _ReceiveDataResponseClass.TransmitterID = _CDisplayResponseMessage.usTransmitterID;
                     _ReceiveDataResponseClass.MonitoringPacketBasicFormat = sMessage;
                     DataProcessCompleteDG(_ReceiveDataResponseClass);
                 }
@@ -458,7 +458,7 @@ namespace PADeviceCommanderService
         byte[] byYear;
         byte[] byMonth;
         byte[] byDay;
-        string[] sdate;
+        string[] sDate;
         string[] sInOutTypeCode;
         string[] sInOutType;
         byte[] byE3Counter;
@@ -484,7 +484,7 @@ namespace PADeviceCommanderService
                         _CCalviTroPacket = this.qReceivedData.Dequeue();
                     }
                     ushort usTransmitterID = _CCalviTroPacket.usTransmitterID;
-                    _ReceiveDataResponseClass.TransmiterID = usTransmitterID;
+                    _ReceiveDataResponseClass.TransmitterID = usTransmitterID;
 
                     if (bDumpMode)
                     {

@@ -74,12 +74,12 @@ namespace PADeviceCommanderService
                     break;
                 case 8:
                     byDay[usTransmitterID] = byData;
-                    sdate[usTransmitterID] = byYear[usTransmitterID].ToString("x2") + byMonth[usTransmitterID].ToString("x2") + byDay[usTransmitterID].ToString("x2");
+                    sDate[usTransmitterID] = byYear[usTransmitterID].ToString("x2") + byMonth[usTransmitterID].ToString("x2") + byDay[usTransmitterID].ToString("x2");
                     byDeep[usTransmitterID] = 0;
 
                     _ReceiveDataResponseClass.MonitoringPacketReceived = true;
-                    _ReceiveDataResponseClass.TransmiterID = usTransmitterID;
-                    _ReceiveDataResponseClass.MonitoringPacketBasicFormat = sCardNumber[usTransmitterID] + ",\"" + sTime[usTransmitterID] + "\",\"" + sdate[usTransmitterID] + "\",\"" + sInOutTypeCode[usTransmitterID] + "\"";
+                    _ReceiveDataResponseClass.TransmitterID = usTransmitterID;
+                    _ReceiveDataResponseClass.MonitoringPacketBasicFormat = sCardNumber[usTransmitterID] + ",\"" + sTime[usTransmitterID] + "\",\"" + sDate[usTransmitterID] + "\",\"" + sInOutTypeCode[usTransmitterID] + "\"";
                     break;
             }
         }

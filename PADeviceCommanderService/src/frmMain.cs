@@ -211,7 +211,7 @@ namespace PADeviceCommanderService
 
                         CGlobal _CGlobal = new CGlobal();
                         _CGlobal.RestoreReceivedDataToDatabase(
-                            sDeviceList[_ReceiveDataResponseClass.TransmiterID],
+                            sDeviceList[_ReceiveDataResponseClass.TransmitterID],
                             sConnectionString,
                             Reader,
                             Byte0,
@@ -232,7 +232,7 @@ namespace PADeviceCommanderService
                     StringBuilder _MonitoringPacketDescriptiveFormat = new StringBuilder();
                     // The device name is added after the basic record as one more quoted field,
                     // e.g. 12,"0830",... becomes ...,"Gate1".
-                    _MonitoringPacketDescriptiveFormat.Append(",\"" + sDeviceList[_ReceiveDataResponseClass.TransmiterID] + "\"");
+                    _MonitoringPacketDescriptiveFormat.Append(",\"" + sDeviceList[_ReceiveDataResponseClass.TransmitterID] + "\"");
                     _MonitoringPacketDescriptiveFormat = _MonitoringPacketDescriptiveFormat.Insert(0, _ReceiveDataResponseClass.MonitoringPacketBasicFormat);
                     // The TCP port's thread takes the records out of the queue.
                     lock (qReceivedMonitoringPacket)
@@ -295,7 +295,7 @@ namespace PADeviceCommanderService
 
                         sTextData += "00 ";
 
-                        sTextData += sDeviceList[_ReceiveDataResponseClass.TransmiterID];
+                        sTextData += sDeviceList[_ReceiveDataResponseClass.TransmitterID];
 
                         sTextData += "\r\n";
 
