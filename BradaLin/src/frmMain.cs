@@ -903,9 +903,6 @@ namespace BradaLin
 
 		private void frmMain_FormClosing(object sender, FormClosingEventArgs e)
 		{
-
-			CloseReason enReason = e.CloseReason;
-
 			this.paDeviceClient.Running = false;
 			
 		}
@@ -1198,14 +1195,12 @@ namespace BradaLin
 								}
 								
 								// Every device type of this list is kept: RS-232, TCP and UDP.
-								{
-									SDeviceProperty _SDeviceProperty2 =  new SDeviceProperty();
-									_SDeviceProperty2.sDeviceName = sDeviceName2;
-									_SDeviceProperty2.usDeviceID = usDeviceID2;
-									_SDeviceProperty2.enDeviceType = enDeviceType2;
-									_SDeviceProperty2.enCommunicationProtocol = enCommunicationProtocol2;
-									aDeviceProperty2.Add(_SDeviceProperty2);
-								}
+								SDeviceProperty _SDeviceProperty2 =  new SDeviceProperty();
+								_SDeviceProperty2.sDeviceName = sDeviceName2;
+								_SDeviceProperty2.usDeviceID = usDeviceID2;
+								_SDeviceProperty2.enDeviceType = enDeviceType2;
+								_SDeviceProperty2.enCommunicationProtocol = enCommunicationProtocol2;
+								aDeviceProperty2.Add(_SDeviceProperty2);
 							}
 							else
 							{

@@ -510,14 +510,14 @@ namespace PADeviceCommanderService
                         {
                             return;
                         }
-                    case 3: //GeneralStop1Event
+                    case 3: //General1Event
                         {
                             bDumpMode = true;
                             _CCalviTroSupport.ShowExistDateOnDevice = false;
                             _CCalviTroSupport.EnterDumpingMode();
                             break;
                         }
-                    case 4: //GeneralStop2Event
+                    case 4: //General2Event
                         {
                             bDumpMode = false;
                             _CCalviTroSupport.ShowExistDateOnDevice = false;
@@ -579,12 +579,12 @@ namespace PADeviceCommanderService
                                     {
                                         return;
                                     }
-                                case 3://GeneralStop1Event
+                                case 3://General1Event
                                     {
                                         nDumpingTimeoutCounter = 0;
                                         continue;
                                     }
-                                case 4://GeneralStop2Event
+                                case 4://General2Event
                                     {
                                         nDumpingTimeoutCounter = 0;
                                         continue;

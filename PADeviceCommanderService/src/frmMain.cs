@@ -46,8 +46,8 @@ namespace PADeviceCommanderService
 
             // One slot for every possible ushort device ID, so any usTransmitterID or usReceiverID
             // can index it directly.
-            sDeviceList = new string[65536];
-            for (int iCtr = 0; iCtr <= 65535; iCtr++)
+            sDeviceList = new string[ushort.MaxValue + 1];
+            for (int iCtr = 0; iCtr <= ushort.MaxValue; iCtr++)
             {
                 // An empty name marks an ID as not in the device list; packet filtering and dump
                 // commands both test for it.
@@ -145,7 +145,7 @@ namespace PADeviceCommanderService
 
             // Sends the command only to IDs that have a name from the last device list, one packet
             // per device.
-            for (int iCtr = 0; iCtr <= 65535; iCtr++)
+            for (int iCtr = 0; iCtr <= ushort.MaxValue; iCtr++)
             {
                 if (sDeviceList[iCtr] != "")
                 {
@@ -393,7 +393,7 @@ namespace PADeviceCommanderService
                                 iDataLength = cCalviTroPacket.byData.Length;
                                 // The old list is wiped first, so IDs absent from the reply lose
                                 // their names and stop being processed.
-                                for (int iCtr = 0; iCtr <= 65535; iCtr++)
+                                for (int iCtr = 0; iCtr <= ushort.MaxValue; iCtr++)
                                 {
                                     sDeviceList[iCtr] = "";
                                     Application.DoEvents();
@@ -457,7 +457,7 @@ namespace PADeviceCommanderService
                             if (cCalviTroPacket.byData != null)
                             {
                                 iDataLength = cCalviTroPacket.byData.Length;
-                                for (int iCtr = 0; iCtr <= 65535; iCtr++)
+                                for (int iCtr = 0; iCtr <= ushort.MaxValue; iCtr++)
                                 {
                                     sDeviceList[iCtr] = "";
                                     Application.DoEvents();
